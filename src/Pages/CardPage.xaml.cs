@@ -1,0 +1,21 @@
+using ObroTra.Repositories;
+using ObroTra.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ZXing;
+using ZXing.Net.Mobile.Forms;
+using ZXing.QrCode.Internal;
+
+namespace ObroTra.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CardPage : ContentPage
+    {
+        public CardPage()
+        {
+            // Builds the compiled XAML layout; named elements stay null until this runs.
+            InitializeComponent();
+        }
+
+    }
+}

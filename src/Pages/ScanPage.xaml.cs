@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ObroTra.Helpers;
+
+namespace ObroTra.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ScanPage : ContentPage
+    {
+        public ScanPage()
+        {
+            // Builds the XAML tree; _scanView and EntryPassword stay null until this runs.
+            InitializeComponent();
+        }
+    }
+}
