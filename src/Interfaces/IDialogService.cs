@@ -8,5 +8,10 @@ namespace ObroTra.Interfaces
     public interface IDialogService
     {
         Task ShowAlertAsync(string message, string title, string buttonLabel);
+
+        /// <summary>
+        /// Tells the user to restart the app for a change to take effect.
+        /// </summary>
+        Task ShowRestartAsync(string title, string message);
     }
 }

@@ -1,4 +1,3 @@
-using ObroTra.Repositories;
 using ObroTra.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -15,6 +14,9 @@ namespace ObroTra.Pages
         {
             // Builds the compiled XAML layout; named elements stay null until this runs.
             InitializeComponent();
+
+            // The row of SpecificDiscounts is built in code (CardPage.2.xaml.cs).
+            SpecificDiscountsList.ItemTemplate = new DataTemplate(() => new ViewCell { View = LoadTransactionTemplate() });
         }
 
     }

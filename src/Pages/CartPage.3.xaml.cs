@@ -1,8 +1,6 @@
 using ObroTra.Helpers;
 using ObroTra.Models;
 using ObroTra.Services;
-using ObroTra.Singletons;
-using Microsoft.Practices.Unity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
@@ -10,14 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ObroTra.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CartPage: ContentPage
     {
-        public CartPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the visual tree for one cart line. Column 0 holds a 5-wide orange marker and
         /// column 1 holds the content. Row 1 holds the separator under the line.

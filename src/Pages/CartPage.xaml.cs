@@ -1,11 +1,14 @@
 using ObroTra.Helpers;
-using ObroTra.ViewModel;
 using Xamarin.Forms;
 
 namespace ObroTra.Pages
 {
     public partial class CartPage : ContentPage
     {
+        private CartPage Cart;
+        private Picker PickerShop;
+        private Button SalesOrderButton;
+
         /// <summary>
         /// Builds the cart view in code; bindings resolve against the page's BindingContext.
         /// </summary>
@@ -202,7 +205,7 @@ namespace ObroTra.Pages
                 SeparatorVisibility = SeparatorVisibility.None,
                 Header = headerFrame,
                 Footer = footerFrame,
-                ItemTemplate = new DataTemplate(new SalesLineTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(CreateCartLineCell)
             };
             salesLinesList.SetBinding(ListView.ItemsSourceProperty, "SalesLines");
             Grid.SetRow(salesLinesList, 0);

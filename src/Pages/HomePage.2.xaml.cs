@@ -1,59 +1,14 @@
 namespace ObroTra.Pages
 {
-    using ObroTra.Entity;
     using ObroTra.Services;
-    using ObroTra.Storage;
     using ObroTra.ViewModels;
     using System;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
-        public HomePage()
-        {
-            this.InitializeComponent();
-
-            GroupDto defaultGroup = GroupDto.LoadDefaultGroup();
-
-            // Without a group id there is nothing to open, so the page content is swapped for the
-            // not-configured view.
-            if (string.IsNullOrWhiteSpace(defaultGroup.assoId))
-            {
-                Home.Content = new NotConfigurePage();
-            }
-            else
-            {
-                CurrentUserDto currentUser = LocalStorage.LoadUser();
-                // With no stored user the login flow is started and this page gets no binding
-                // context.
-                if (currentUser == null)
-                {
-                    LoginPage.LoadLoginPage(defaultGroup);
-                }
-                else
-                {
-                    // The collection is loaded with a callback, so the view model is bound later,
-                    // not during construction.
-                    WebService.LoadCollection(defaultGroup.assoId, defaultGroup.collectionName, (LockingBlobDto lockingBlob) =>
-                    {
-                        HomeViewModel vm = new HomeViewModel(lockingBlob, this.Navigation);
-                        this.BindingContext = vm;
-                    },
-                    (Exception ex) =>
-                    {
-                        Log.WriteLog("WebService.LoadCollection.Error", ex.Message, true);
-                        // On failure the view model is still built with null, so the page binds
-                        // something instead of staying empty.
-                        HomeViewModel vm = new HomeViewModel(null, this.Navigation);
-                        this.BindingContext = vm;
-                    });
-                }
-            }
-        }
-
-        private DataTemplate CreateCatalogItemTemplate()
+        private DataTemplate LoadCategoryTemplate()
         {
             return new DataTemplate(() =>
             {
@@ -103,72 +58,6 @@ namespace ObroTra.Pages
 
                 return grid;
             });
-        }
-
-        private async void OnEntryPasswordCompleted(object sender, EventArgs e)
-        {
-            await LoadCollectionWithPassword((Entry)sender);
-        }
-
-        private async void OnButtonOpenClick(object sender, EventArgs e)
-        {
-            await LoadCollectionWithPassword(EntryPassword);
-        }
-
-        private async System.Threading.Tasks.Task LoadCollectionWithPassword(Entry inputPassword)
-        {
-            // Blank or whitespace input is refused locally without calling the server.
-            if (string.IsNullOrWhiteSpace(inputPassword.Text))
-            {
-                UserDialogs.ShowError(Resource.MessageAccessCatalogError);
-            }
-            else
-            {
-                // The group and password are put on the App before the request is sent, so they
-                // hold the typed value even when it turns out to be wrong.
-                GroupDto defaultGroup = GroupDto.LoadDefaultGroup();
-                (App.Current as App).CurrentGroup = defaultGroup;
-                (App.Current as App).CurrentPassword = inputPassword.Text;
-
-                // The loading dialog is started without awaiting so the request runs while it
-                // shows.
-                _ = UserDialogs.ShowLoadingAsync(Resource.MessageAccessCatalogInProgress);
-                using (HttpResult<LockingBlobDto> result = await WebService.GetLockingBlobAsync(defaultGroup.assoId, defaultGroup.collectionName))
-                {
-                    // IsSuccessStatus false means the request itself failed, so this branch reads
-                    // result.Exception; any reply from the server falls through to the status
-                    // check below.
-                    if (!result.IsSuccessStatus)
-                    {
-                        // Problem connecting to the server
-                        Log.WriteLog("WebService.GetLockingBlobAsync.Error", result.Exception.Message, true);
-                        UserDialogs.ShowError(Resource.MessageServiceUnavailable);
-                        return;
-                    }
-
-                    // A response that reached the server but is not OK is taken as a rejected
-                    // password, not an outage; the entry is cleared so the wrong value is not
-                    // retried or saved.
-                    if (result.StatusCode != System.Net.HttpStatusCode.OK)
-                    {
-                        // CAN'T DECIPHER! possiblement un mauvais mot de passe
-                        inputPassword.Text = string.Empty;
-                        inputPassword.Unfocus();
-                        UserDialogs.ShowError(Resource.MessageInvalidPassword);
-                        return;
-                    }
-
-                    // On sauvegarde le mot de passe pour ne plus avoir à le demander
-                    LocalStorage.SavePassword(inputPassword.Text);
-
-                    // On enregistre le group par defaut si ce n'est pas deja fait
-                    GroupDto.SaveDefaultGroup(defaultGroup);
-
-                    // Le mot de passe est bon, on ouvre les cards
-                    HomeViewModel vm = new HomeViewModel(result.Value, this.Navigation);
-                    this.BindingContext = vm;
-                }
-            }
         }
     }
 }

@@ -5,16 +5,11 @@ namespace ObroTra.Pages
 {
 	public partial class HomePage : ContentPage
 	{
-		public HomePage ()
-		{
-			InitializeComponent ();
-		}
-
 		/// <summary>
 		/// Builds a fixed 100-wide tile: the icon fills the star row and the label takes only the
 		/// height it needs below it.
 		/// </summary>
-		private DataTemplate CreateItemTemplate ()
+		private DataTemplate LoadItemTemplate ()
 		{
 			return new DataTemplate(() =>
 			{

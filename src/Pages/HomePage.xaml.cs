@@ -9,6 +9,9 @@ namespace ObroTra.Pages
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomePage : ContentPage
 	{
+		private HomePage Home;
+		private Entry EntryPassword;
+
 		public HomePage()
 		{
 			InitializeComponent();
@@ -36,7 +39,7 @@ namespace ObroTra.Pages
 				Setters =
 				{
 					new Setter { Property = Label.TextColorProperty, Value = GetResource("BlueColor") },
-					new Setter { Property = MarginProperty, Value = new Thickness(24) },
+					new Setter { Property = View.MarginProperty, Value = new Thickness(24) },
 					new Setter { Property = Label.FontSizeProperty, Value = GetResource("BigSize") }
 				}
 			};
@@ -47,7 +50,7 @@ namespace ObroTra.Pages
 				Setters =
 				{
 					new Setter { Property = Label.TextColorProperty, Value = GetResource("BlackColor") },
-					new Setter { Property = MarginProperty, Value = new Thickness(4, 4, 0, 0) },
+					new Setter { Property = View.MarginProperty, Value = new Thickness(4, 4, 0, 0) },
 					new Setter { Property = Label.FontSizeProperty, Value = GetResource("LittleSize") }
 				}
 			};
@@ -113,7 +116,7 @@ namespace ObroTra.Pages
 			categories.SetValue(Repeater.TitleProperty, "");
 			categories.SetBinding(Repeater.ItemsSourceProperty, "Categories");
 			categories.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
-			categories.SetValue(Repeater.ItemDataTemplateProperty, new DataTemplate(LoadCategoryTemplate));
+			categories.SetValue(Repeater.ItemDataTemplateProperty, LoadCategoryTemplate());
 			var categoriesScroll = new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = categories };
 
 			EntryPassword = new Entry();
@@ -155,7 +158,7 @@ namespace ObroTra.Pages
 			items.SetValue(Repeater.TitleProperty, "");
 			items.SetBinding(Repeater.ItemsSourceProperty, "Items");
 			items.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
-			items.SetValue(Repeater.ItemDataTemplateProperty, new DataTemplate(LoadItemTemplate));
+			items.SetValue(Repeater.ItemDataTemplateProperty, LoadItemTemplate());
 			var itemsScroll = new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = items };
 
 			var contentLayout = new StackLayout

@@ -9,6 +9,15 @@ namespace ObroTra.Pages
 {
     public partial class LoginPage : ContentPage
     {
+        private Entry EntryUserName;
+        private Entry EntryPassword;
+        private Button SignInButton;
+
+        public LoginPage()
+        {
+            InitializeComponent();
+        }
+
         private void InitializeComponent()
         {
             Resources = new ResourceDictionary();

@@ -6,6 +6,17 @@ namespace ObroTra.Pages
 {
   public partial class PasswordPage : ContentPage
   {
+    private Entry EntryUserName;
+    private Entry EntryQuestion1;
+    private Entry EntryQuestion2;
+    private Entry EntryQuestion3;
+    private Button RetrievePwdButton;
+
+    public PasswordPage()
+    {
+      InitializeComponent();
+    }
+
     private void InitializeComponent()
     {
       var resources = new ResourceDictionary();

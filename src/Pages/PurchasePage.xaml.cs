@@ -1,11 +1,5 @@
-using ObroTra.Behaviours;
-using ObroTra.Locale;
 using ObroTra.Models;
-using ObroTra.Pages.ViewModels;
 using ObroTra.Services;
-using ObroTra.Services.Api;
-using ObroTra.Services.Navigation;
-using ObroTra.Services.Rewards;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -10,5 +10,10 @@ namespace ObroTra.Services
         {
             return UserDialogs.Instance.AlertAsync(message, title, buttonLabel);
         }
+
+        public Task ShowRestartAsync(string title, string message)
+        {
+            return UserDialogs.Instance.AlertAsync(message, title, Resources.AppResources.OK);
+        }
     }
 }

@@ -19,11 +19,11 @@ namespace ObroTra.Services
             // The device position is the route origin and the arguments are the destination, so
             // the request always needs a location fix; waiting is capped at ten seconds.
             var location = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(10));
-            UriBuilder uriBuilder = new UriBuilder("https://atlas.microsoft.com");
+            UriBuilder uriBuilder = new UriBuilder(Helpers.Settings.Azure);
             uriBuilder.Path = "route/directions/json";
             // Coordinates use the invariant culture so the decimal separator is always a dot; a
             // comma from a French locale would corrupt the "lat,lon:lat,lon" query.
-            uriBuilder.Query = "subscription-key=YOUR_AZURE_MAPS_KEY&api-version=1.0&query="
+            uriBuilder.Query = "subscription-key=" + Keys.AzureSubscriptionKey + "&api-version=1.0&query="
                 + location.Latitude.ToString(CultureInfo.InvariantCulture) + "," + location.Longitude.ToString(CultureInfo.InvariantCulture)
                 + ":" + latitude.ToString(CultureInfo.InvariantCulture) + "," + longitude.ToString(CultureInfo.InvariantCulture);
             var uri = uriBuilder.ToString();

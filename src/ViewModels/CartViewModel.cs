@@ -1,5 +1,8 @@
+using ObroTra.Exceptions;
 using ObroTra.Interfaces;
 using ObroTra.Models;
+using ObroTra.Resources;
+using Microsoft.AppCenter.Crashes;
 using ObroTra.ViewModels.Base;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -190,6 +193,50 @@ namespace ObroTra.ViewModels
             // be in SalesLines, because an index of -1 throws.
             SalesLines[index] = item.ToSalesLine();
             SumTotal();
+        }
+
+        /// <summary>
+        /// Sends the cart as a sales order for pick-up in the selected store, then empties it and
+        /// shows the member's orders.
+        /// </summary>
+        async void CreateSalesOrderAsync()
+        {
+            if (IsBusy) return;
+
+            IsValid = !Validate();
+            if (IsValid)
+            {
+                Error = AppResources.ERR_PICK_UP;
+                return;
+            }
+
+            IsBusy = true;
+            try
+            {
+                var salesOrderNo = await _cartService.CreateSalesOrderAsync(_selectedStore.Code);
+                DeleteCart();
+                await DialogService.ShowAlertAsync(string.Format(AppResources.SUCCESS_SALES_ORDER, salesOrderNo), AppResources.SUCCESS, AppResources.OK);
+                await NavigationService.NavigateToAsync<PurchaseViewModel>("Order");
+            }
+            catch (DynamicsNAVException)
+            {
+                await DialogService.ShowAlertAsync(AppResources.ERR_AUTH_SERVICE, AppResources.ERR_SERVICE, AppResources.TRY_AGAIN);
+            }
+            catch (ServiceAuthenticationException)
+            {
+                await DialogService.ShowAlertAsync(AppResources.ERR_AUTH_SERVICE, AppResources.ERR_SERVICE, AppResources.TRY_AGAIN);
+            }
+            catch (Exception e) when (e is System.Net.WebException || e is System.Net.Http.HttpRequestException)
+            {
+                Crashes.TrackError(e);
+                await DialogService.ShowAlertAsync(AppResources.ERR_COMMUNICATION, AppResources.ERR, AppResources.OK);
+            }
+            catch (Exception e)
+            {
+                Crashes.TrackError(e);
+                await DialogService.ShowAlertAsync(AppResources.ERR_UNDEFINED, AppResources.ERR, AppResources.OK);
+            }
+            IsBusy = false;
         }
 
         void MinusQuantity(SalesLine obj)

@@ -10,7 +10,7 @@ using ObroTra.Interfaces;
 using ObroTra.Models;
 using ObroTra.Resources;
 using ObroTra.Services;
-using ObroTra.Views;
+using ObroTra.Pages;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms;
 

@@ -7,7 +7,7 @@ using ObroTra.Interfaces;
 using ObroTra.Models;
 using ObroTra.Models.Enums;
 using ObroTra.Resources;
-using ObroTra.Views;
+using ObroTra.Pages;
 using Microsoft.AppCenter.Crashes;
 using Plugin.Geolocator.Abstractions;
 using Xamarin.Forms;

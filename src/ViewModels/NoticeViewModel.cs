@@ -2,7 +2,7 @@ using ObroTra.Exceptions;
 using ObroTra.Interfaces;
 using ObroTra.Resources;
 using ObroTra.Services;
-using ObroTra.Views;
+using ObroTra.Pages;
 using Microsoft.AppCenter.Crashes;
 using System;
 using System.Net;

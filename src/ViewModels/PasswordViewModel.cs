@@ -84,10 +84,7 @@ namespace ObroTra.ViewModels
                 try
                 {
 
-                    // This is called with true before the retrieval request. It runs even when
-                    // that request then fails.
-                    await SettingsService.RemmenberMeAsync(true);
-                    await _authenticationService.RetrievePassword(UserName);
+                    await _authenticationService.RetrievePwdAsync(UserName, Question1, Question2, Question3);
                     await DialogService.ShowAlertAsync(AppResources.RETRIEVE_PWD_SUCCESS_MESSAGE, AppResources.INFO, AppResources.OK_ACCEPT);
                     // The app navigates back to login only after a successful request and the
                     // confirmation alert. On any failure the user stays on this page.

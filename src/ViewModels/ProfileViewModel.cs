@@ -713,7 +713,7 @@ namespace ObroTra.ViewModels
             {
                 try
                 {
-                    var result = await _profileService.UpdatePasswordAsync(_oldPassword, _newPassword);
+                    var result = await _profileService.ChangePwdAsync(_authenticationService.GetCurrentUser(), _newPassword);
                     if (result)
                     {
                         Models.User profile = _authenticationService.GetCurrentUser();
@@ -757,7 +757,7 @@ namespace ObroTra.ViewModels
                     {
                         // Settings are only updated after the service accepts the profile, so a
                         // failed save leaves the stored store, culture and country as they were.
-                        Settings.StoreCode = Profile.Shop;
+                        Settings.Shop = Profile.Shop;
                         Settings.CultureInfo = Profile.PreferredLanguage;
                         Language selectedLanguage = _languageList.Where(x => x.Code == Settings.CultureInfo).FirstOrDefault();
                         Settings.CountryCode = Profile.Country;
@@ -771,7 +771,7 @@ namespace ObroTra.ViewModels
                         {
                             await DialogService.ShowRestartAsync(AppResources.RESTART_TITLE, AppResources.RESTART_DESCRIPTION);
                         }
-                        RaisePropertyChanged("");
+                        OnPropertyChanged(string.Empty);
                     }
                     else
                     {
@@ -847,7 +847,7 @@ namespace ObroTra.ViewModels
                     // The partner to add travels in _user.Partner. On success the list is reloaded
                     // before that field is cleared, so if the reload throws the entered value
                     // remains.
-                    var result = await _profileService.AddPartnerAsync(_user);
+                    var result = await _profileService.AddPartnerAsync(_user.Partner);
 
                     if (result)
                     {

@@ -40,7 +40,7 @@ namespace ObroTra.ViewModels
         /// </summary>
         public override async Task InitializeAsync(object navigationData)
         {
-            var extension = Path.GetExtension(string.IsNullOrWhiteSpace(Settings.Promo) ? Settings.DefaultPicture : Settings.Promo);
+            var extension = System.IO.Path.GetExtension(string.IsNullOrWhiteSpace(Settings.Promo) ? Settings.DefaultPicture : Settings.Promo);
 
             // The comparison is case-sensitive, so ".JPG" or ".PNG" is treated as a URL.
             if (extension == ".jpg" || extension == ".jpeg" || extension == ".png")

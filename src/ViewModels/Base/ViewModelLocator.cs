@@ -3,7 +3,7 @@ using Unity;
 using ObroTra.Services;
 using ObroTra.Interfaces;
 using ObroTra.ViewModels;
-using ObroTra.Views;
+using ObroTra.Pages;
 
 namespace ObroTra.ViewModels.Base
 {

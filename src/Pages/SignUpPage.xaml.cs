@@ -3,12 +3,14 @@ using Xamarin.Forms.Xaml;
 
 namespace ObroTra.Pages
 {
+    /// <summary>
+    /// The account form of a new member; SignUpViewModel is its BindingContext.
+    /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PurchasePage : ContentPage
+    public partial class SignUpPage : ContentPage
     {
-        public PurchasePage()
+        public SignUpPage()
         {
-            // Builds the XAML views; code touching them must come after.
             InitializeComponent();
         }
     }

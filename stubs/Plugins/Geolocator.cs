@@ -1,0 +1,48 @@
+// Stand-in for Plugin.Geolocator and Plugin.Geolocator.Abstractions (the device's GPS), which no
+// registry here serves: it answers the position the device is configured with. Only the members
+// ObroTra calls.
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Plugin.Geolocator.Abstractions;
+
+namespace Plugin.Geolocator.Abstractions
+{
+    public class Position
+    {
+        public Position(double latitude, double longitude)
+        {
+            Latitude = latitude;
+            Longitude = longitude;
+        }
+
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    public interface IGeolocator
+    {
+        Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false);
+    }
+}
+
+namespace Plugin.Geolocator
+{
+    public static class CrossGeolocator
+    {
+        /// <summary>
+        /// The position the device reports; the device sets it from its configuration.
+        /// </summary>
+        public static Position DevicePosition { get; set; } = new Position(0, 0);
+
+        public static IGeolocator Current { get; } = new ConfiguredGeolocator();
+
+        private class ConfiguredGeolocator : IGeolocator
+        {
+            public Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false)
+            {
+                return Task.FromResult(new Position(DevicePosition.Latitude, DevicePosition.Longitude));
+            }
+        }
+    }
+}
