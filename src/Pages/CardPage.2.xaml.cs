@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ObroTra.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CardPage : ContentPage
     {
         private View LoadTransactionTemplate()
