@@ -75,40 +75,10 @@ namespace ObroTra.Controls
 
             foreach (var item in ItemsSource)
             {
-                var view = CreateView(ItemDataTemplate, item);
-                if (view != null)
-                {
-                    view.BindingContext = item;
-                    Children.Add(view);
-                }
+                var view = (View)ItemDataTemplate.CreateContent();
+                view.BindingContext = item;
+                Children.Add(view);
             }
-        }
-
-        /// <summary>
-        /// The template may make a View, a ViewCell (its View is taken) or, where a method that
-        /// returns a template was wrapped in another one, a DataTemplate (made in turn).
-        /// </summary>
-        private static View CreateView(DataTemplate template, object item)
-        {
-            var selector = template as DataTemplateSelector;
-            if (selector != null)
-            {
-                template = selector.SelectTemplate(item, null);
-            }
-
-            var content = template.CreateContent();
-            var nested = content as DataTemplate;
-            if (nested != null)
-            {
-                content = nested.CreateContent();
-            }
-
-            var cell = content as ViewCell;
-            if (cell != null)
-            {
-                return cell.View;
-            }
-            return content as View;
         }
     }
 }

@@ -6,29 +6,19 @@ using Xamarin.Forms.Xaml;
 namespace ObroTra.Converters
 {
     /// <summary>
-    /// An amount (a number, or text such as "250,000.00" as the view models format it) in
-    /// thousands or millions: 250000 gives "250K", 1250000 gives "1.25M", 950 gives "950".
-    /// Empty text stays empty; text that is no number is shown as it is.
+    /// An amount (text such as "250,000.00" as the view models format it) in thousands or
+    /// millions: 250000 gives "250K", 1250000 gives "1.25M", 950 gives "950". Text that is no
+    /// number is shown as it is.
     /// </summary>
     public class KiloFormatConverter : IValueConverter, IMarkupExtension
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == null)
-            {
-                return string.Empty;
-            }
-
             decimal amount;
-            if (value is int || value is long || value is double || value is float || value is decimal)
+            if (!decimal.TryParse(value as string, NumberStyles.Number, new CultureInfo("en-US"), out amount))
             {
-                amount = System.Convert.ToDecimal(value, CultureInfo.InvariantCulture);
+                return value;
             }
-            else if (!decimal.TryParse(value.ToString(), NumberStyles.Number, new CultureInfo("en-US"), out amount))
-            {
-                return value.ToString();
-            }
-
             var size = Math.Abs(amount);
             if (size >= 1000000m)
             {

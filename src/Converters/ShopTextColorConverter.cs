@@ -15,11 +15,8 @@ namespace ObroTra.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var code = value as string;
-            if (!string.IsNullOrEmpty(code) && code == Settings.Shop)
-            {
-                return GetColor("OrangeColor", Color.FromHex("#E87722"));
-            }
-            return GetColor("GrayColor", Color.FromHex("#8A8A8F"));
+            var key = !string.IsNullOrEmpty(code) && code == Settings.Shop ? "OrangeColor" : "GrayColor";
+            return Application.Current.Resources[key];
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -30,17 +27,6 @@ namespace ObroTra.Converters
         public object ProvideValue(IServiceProvider serviceProvider)
         {
             return this;
-        }
-
-        private static Color GetColor(string key, Color fallback)
-        {
-            object color;
-            if (Application.Current != null && Application.Current.Resources != null
-                && Application.Current.Resources.TryGetValue(key, out color) && color is Color)
-            {
-                return (Color)color;
-            }
-            return fallback;
         }
     }
 }

@@ -107,13 +107,13 @@ namespace ObroTra.Services
             {
                 Application.Current.MainPage = page;
             }
-            else if (mainPage != null && page is MenuPage)
+            else if (page is MenuPage)
             {
                 mainPage.Flyout = page;
             }
-            else if (mainPage != null)
+            else
             {
-                if (page is HomePage || !(mainPage.Detail is NavigationPage))
+                if (page is HomePage)
                 {
                     mainPage.Detail = new NavigationPage(page);
                 }
@@ -122,10 +122,6 @@ namespace ObroTra.Services
                     await ((NavigationPage)mainPage.Detail).PushAsync(page);
                 }
                 mainPage.IsPresented = false;
-            }
-            else
-            {
-                Application.Current.MainPage = new NavigationPage(page);
             }
 
             await ((ViewModelBase)page.BindingContext).InitializeAsync(parameter);

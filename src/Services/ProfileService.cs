@@ -38,7 +38,7 @@ namespace ObroTra.Services
         {
             var codeUnitRequest = new CodeUnitRequest
             {
-                pCustomerNo = string.IsNullOrEmpty(user.CustomerNo) ? Helpers.Settings.CustomerNo : user.CustomerNo,
+                pCustomerNo = user.CustomerNo,
                 pOldPassword = user.Password,
                 pNewPassword = password
             };
@@ -92,7 +92,6 @@ namespace ObroTra.Services
                 Helpers.Settings.Name = user.Name;
                 Helpers.Settings.Email = user.Email;
                 Helpers.Settings.BirthDate = user.BirthDate;
-                Helpers.Settings.Shop = user.Shop;
                 Helpers.Settings.NID = user.NID;
             }
 

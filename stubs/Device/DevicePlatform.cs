@@ -1,5 +1,5 @@
 // Stand-in for the phone: what the phone's platform head gives Xamarin.Forms and the app (the UI
-// thread, platform services, system resources, the SQLite file, the alert dialog). There is no
+// thread, platform services, system resources, the SQLite file). There is no
 // renderer: the screen is text (Screen.cs).
 using System;
 using System.Collections.Concurrent;
@@ -12,7 +12,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Acr.UserDialogs;
 using ObroTra.Interfaces;
 using SQLite;
 using Xamarin.Forms;
@@ -344,18 +343,6 @@ namespace ObroTra.StandIn
         public string GetDatabaseFilePath()
         {
             return _path;
-        }
-    }
-
-    /// <summary>
-    /// The phone's alert dialog, shown as one line and closed at once.
-    /// </summary>
-    public class DeviceDialogs : IUserDialogs
-    {
-        public Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null)
-        {
-            Console.WriteLine("ALERT " + title + ": " + message);
-            return Task.CompletedTask;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the phone: does what the phone's platform head does (Xamarin.Forms' platform
-// services, the ISQLite implementation, the settings folder, the GPS position, the alert dialog),
+// services, the ISQLite implementation, the settings folder, the GPS position),
 // then creates App and runs it, showing each screen as text and taking taps and typing from stdin.
 //
 //   dotnet Device.dll [--data <folder>] [--server <url>] [--position <lat>,<lon>]
@@ -7,7 +7,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Threading;
-using Acr.UserDialogs;
 using ObroTra.Interfaces;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
@@ -59,7 +58,6 @@ namespace ObroTra.StandIn
             var latLon = position.Split(',');
             CrossGeolocator.DevicePosition = new Position(
                 double.Parse(latLon[0], CultureInfo.InvariantCulture), double.Parse(latLon[1], CultureInfo.InvariantCulture));
-            UserDialogs.Instance = new DeviceDialogs();
 
             App app;
             try

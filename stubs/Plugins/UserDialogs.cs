@@ -13,13 +13,13 @@ namespace Acr.UserDialogs
 
     public static class UserDialogs
     {
-        public static IUserDialogs Instance { get; set; } = new ConsoleUserDialogs();
+        public static IUserDialogs Instance { get; } = new ConsoleUserDialogs();
 
         private class ConsoleUserDialogs : IUserDialogs
         {
             public Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null)
             {
-                Console.WriteLine("ALERT [" + title + "] " + message + " (" + okText + ")");
+                Console.WriteLine("ALERT " + title + ": " + message);
                 return Task.CompletedTask;
             }
         }

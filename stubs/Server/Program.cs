@@ -5,6 +5,7 @@
 // Start: dotnet run --project stubs/Server -- --urls http://127.0.0.1:5080
 using System.Globalization;
 using System.Text.Json;
+using ObroTra.Models;
 using ObroTra.Server;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -36,10 +37,10 @@ void CheckEmail(string email, Member self)
 }
 void CheckShop(string shop)
 {
-    if (!string.IsNullOrEmpty(shop) && !Stores.Codes.Contains(shop)) throw Fail(400, $"Unknown store '{shop}'.");
+    if (!string.IsNullOrEmpty(shop) && !Store.GetList().Any(x => x.Code == shop)) throw Fail(400, $"Unknown store '{shop}'.");
 }
 
-var functions = new Dictionary<string, Func<Req, string>>(StringComparer.OrdinalIgnoreCase)
+var functions = new Dictionary<string, Func<CodeUnitRequest, string>>(StringComparer.OrdinalIgnoreCase)
 {
     // --- sign-in and passwords (AuthenticationService) ---
     ["Authentication"] = r =>
@@ -125,7 +126,7 @@ var functions = new Dictionary<string, Func<Req, string>>(StringComparer.Ordinal
         {
             DocumentNo = State.Next(db.SalesDocuments.Select(d => d.DocumentNo), $"SO-{DateTime.Today:yy}-", 4),
             Date = DateTime.Today.ToString("yyyy-MM-dd", inv), DocumentType = "Order", Amount = total, Remaining = total,
-            Description = $"Pick-up at {Stores.Name(shop)}", CustomerNo = m.CustomerNo, CustomerName = m.Name, Location = shop,
+            Description = $"Pick-up at {Store.GetList().First(x => x.Code == shop).Name}", CustomerNo = m.CustomerNo, CustomerName = m.Name, Location = shop,
             DueDate = DateTime.Today.AddDays(7).ToString("yyyy-MM-dd", inv), Open = true, BillToCustomer = m.CustomerNo,
             FinancePermissionNo = "", RegistrationNo = "", Lines = lines
         };
@@ -343,8 +344,8 @@ app.MapPost("/ws/v1/FidEML/{function}", async (string function, HttpRequest http
         Console.WriteLine($"{stamp} {function} -> 404 unknown function");
         return Error(404, $"Unknown function '{function}'.");
     }
-    Req request;
-    try { request = await JsonSerializer.DeserializeAsync<Req>(http.Body, State.Json) ?? new Req(); }
+    CodeUnitRequest request;
+    try { request = await JsonSerializer.DeserializeAsync<CodeUnitRequest>(http.Body, State.Json) ?? new CodeUnitRequest(); }
     catch (JsonException e)
     {
         Console.WriteLine($"{stamp} {function} -> 400 unreadable request");
@@ -411,62 +412,8 @@ app.MapGet("/route/directions/json", (HttpRequest http) =>
 
 app.Run();
 
-/// <summary>The app's CodeUnitRequest (src/Models/CodeUnitRequest.cs).</summary>
-public class Req
-{
-    public string pCustomerNo { get; set; }
-    public string pEmail { get; set; }
-    public string pPassword { get; set; }
-    public string pOldPassword { get; set; }
-    public string pNewPassword { get; set; }
-    public string pDeviceID { get; set; }
-    public string pSalutation { get; set; }
-    public string pName { get; set; }
-    public string pFirstName { get; set; }
-    public string pLastName { get; set; }
-    public string pBirthDate { get; set; }
-    public string pCountry { get; set; }
-    public string pAddress { get; set; }
-    public string pAddress2 { get; set; }
-    public string pCity { get; set; }
-    public string pNID { get; set; }
-    public string pPhone { get; set; }
-    public string pShop { get; set; }
-    public string pSponsor { get; set; }
-    public string pQuestion1 { get; set; }
-    public string pQuestion2 { get; set; }
-    public string pQuestion3 { get; set; }
-    public string pBRC { get; set; }
-    public string pPartner { get; set; }
-    public string pClubCode { get; set; }
-    public string pCATLevel2 { get; set; }
-    public string pFavoriteShop { get; set; }
-    public string pNearestShop { get; set; }
-    public string pLanguage { get; set; }
-    public int pPoints { get; set; }
-    public string pToCustomerNo { get; set; }
-    public string pDocumentType { get; set; }
-    public string pDocumentNo { get; set; }
-    public string pItemNo { get; set; }
-    public string pCategory { get; set; }
-    public string pSize { get; set; }
-    public string pKey { get; set; }
-    public string pDescription { get; set; }
-    public string pCart { get; set; }
-    public string pID { get; set; }
-    public string pPreferredLanguage { get; set; }
-}
-
 /// <summary>An error the service answers: HTTP status and message.</summary>
 public class ServiceError(int status, string message) : Exception(message)
 {
     public int Status { get; } = status;
-}
-
-/// <summary>Store codes and names of the app's src/Models/Store.cs GetList().</summary>
-public static class Stores
-{
-    public static readonly Dictionary<string, string> All = new() { ["PL"] = "Port Louis", ["CP"] = "Curepipe", ["GB"] = "Grand Baie" };
-    public static IEnumerable<string> Codes => All.Keys;
-    public static string Name(string code) => All.GetValueOrDefault(code, code);
 }
