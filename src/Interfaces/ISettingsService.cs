@@ -14,5 +14,6 @@ namespace ObroTra.Interfaces
         Task<ObservableCollection<CarouselItem>> GetEventsAsync();
         Task<bool> GetNoticeControlDataAsync();
         Task<bool> AcceptNoticeControlDataAsync();
+        Task<bool> RemmenberMeAsync(bool rememberMe);
     }
 }

@@ -1,6 +1,7 @@
 using ObroTra.Controls;
 using ObroTra.Converters;
 using ObroTra.Helpers;
+using ObroTra.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -25,6 +26,7 @@ namespace ObroTra.Pages
 
 		private void Refresh()
 		{
+			(BindingContext as HomeViewModel)?.InitializeAsync(null);
 		}
 
 		/// <summary>

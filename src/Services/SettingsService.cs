@@ -74,5 +74,14 @@ namespace ObroTra.Services
             bool accepted = System.Convert.ToBoolean(result.return_value.ToLower());
             return accepted;
         }
+
+        /// <summary>
+        /// Stores the remember-me choice that the app's start reads.
+        /// </summary>
+        public Task<bool> RemmenberMeAsync(bool rememberMe)
+        {
+            Helpers.Settings.RememberMe = rememberMe;
+            return Task.FromResult(true);
+        }
     }
 }

@@ -17,6 +17,7 @@ namespace ObroTra.ViewModels
     {
         #region Fields
         private readonly IAuthenticationService _authenticationService;
+        private readonly ISettingsService SettingsService;
         string _userName;
         string _question1;
         string _question2;
@@ -59,9 +60,10 @@ namespace ObroTra.ViewModels
 
         #endregion
 
-        public PasswordViewModel(IAuthenticationService authenticationService)
+        public PasswordViewModel(IAuthenticationService authenticationService, ISettingsService settingsService)
         {
             _authenticationService = authenticationService;
+            SettingsService = settingsService;
         }
 
         public ICommand GoToLoginCommand { get { return new Command(GoToLogin); } }
@@ -84,6 +86,9 @@ namespace ObroTra.ViewModels
                 try
                 {
 
+                    // This is called with true before the retrieval request. It runs even when
+                    // that request then fails.
+                    await SettingsService.RemmenberMeAsync(true);
                     await _authenticationService.RetrievePwdAsync(UserName, Question1, Question2, Question3);
                     await DialogService.ShowAlertAsync(AppResources.RETRIEVE_PWD_SUCCESS_MESSAGE, AppResources.INFO, AppResources.OK_ACCEPT);
                     // The app navigates back to login only after a successful request and the

@@ -94,6 +94,7 @@ namespace ObroTra.ViewModels
                 if(_preferredLanguage != value)
                 {
                     _preferredLanguage = value;
+                    _user.PreferredLanguage = value?.Code;
                     RaisePropertyChanged(() => PreferredLanguage);
                 }
             }
@@ -455,6 +456,7 @@ namespace ObroTra.ViewModels
             set
             {
                 _dob = value;
+                _user.BirthDate = value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 RaisePropertyChanged(() => DOB);
             }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Net;
 using System.Net.Http;
-using System.Threading.Tasks;
 using System.Windows.Input;
 using ObroTra.Exceptions;
 using ObroTra.Helpers;

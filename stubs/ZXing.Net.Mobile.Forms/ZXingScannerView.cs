@@ -3,7 +3,6 @@
 // as the real view does when the camera reads a code. Only the members ObroTra uses.
 using System.Windows.Input;
 using Xamarin.Forms;
-using ZXing;
 
 namespace ZXing.Net.Mobile.Forms
 {
