@@ -106,7 +106,15 @@ namespace ObroTra.StandIn
         private void Set(string name, string text)
         {
             var viewModel = ShownPage(out _)?.BindingContext;
-            var property = viewModel?.GetType().GetProperty(name);
+            // A dotted path (Profile.Address), as a two-way binding writes it: the last name is set
+            // on what the names before it read.
+            var names = name.Split('.');
+            var target = viewModel;
+            foreach (var part in names.Take(names.Length - 1))
+            {
+                target = target?.GetType().GetProperty(part)?.GetValue(target);
+            }
+            var property = target?.GetType().GetProperty(names.Last());
             if (property == null || !property.CanWrite)
             {
                 Console.WriteLine("ERROR no settable " + name + " on " + viewModel?.GetType().Name);
@@ -122,12 +130,12 @@ namespace ObroTra.StandIn
                 }
                 else
                 {
-                    property.SetValue(viewModel, new ZXing.Result(text, null, null, ZXing.BarcodeFormat.All_1D));
+                    property.SetValue(target, new ZXing.Result(text, null, null, ZXing.BarcodeFormat.All_1D));
                 }
                 return;
             }
             var value = IsRowPick(text, out var row) ? Row(viewModel, property.PropertyType, row) : Convert(text, property.PropertyType);
-            property.SetValue(viewModel, value);
+            property.SetValue(target, value);
         }
 
         private void Tap(string name, string argument)
@@ -167,13 +175,13 @@ namespace ObroTra.StandIn
         }
 
         /// <summary>
-        /// The page on top: a modal page, else the main page, going into the menu page (when shown)
-        /// or the detail of a flyout page, and to the current page of a navigation page.
+        /// The page on top: the main page, going into the menu page (when shown) or the detail of a
+        /// flyout page, and to the current page of a navigation page.
         /// </summary>
         private Page ShownPage(out string path)
         {
             var names = new List<string>();
-            var page = _app.MainPage?.Navigation.ModalStack.LastOrDefault() ?? _app.MainPage;
+            var page = _app.MainPage;
             while (true)
             {
                 if (page is FlyoutPage flyout)
@@ -184,11 +192,6 @@ namespace ObroTra.StandIn
                 else if (page is NavigationPage navigation)
                 {
                     page = navigation.CurrentPage;
-                }
-                else if (page is TabbedPage tabbed && tabbed.CurrentPage != null)
-                {
-                    names.Add(tabbed.GetType().Name);
-                    page = tabbed.CurrentPage;
                 }
                 else
                 {

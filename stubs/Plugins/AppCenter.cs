@@ -2,7 +2,6 @@
 // (analytics and crash reports), which no registry here serves: it writes what it is given to the
 // console. Only the members ObroTra calls.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Microsoft.AppCenter
@@ -27,7 +26,7 @@ namespace Microsoft.AppCenter.Crashes
 {
     public class Crashes
     {
-        public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
+        public static void TrackError(Exception exception)
         {
             Console.WriteLine("[Crashes] " + exception.GetType().Name + ": " + exception.Message);
         }

@@ -2,7 +2,6 @@
 // registry here serves: it answers the position the device is configured with. Only the members
 // ObroTra calls.
 using System;
-using System.Threading;
 using System.Threading.Tasks;
 using Plugin.Geolocator.Abstractions;
 
@@ -19,11 +18,6 @@ namespace Plugin.Geolocator.Abstractions
         public double Latitude { get; set; }
         public double Longitude { get; set; }
     }
-
-    public interface IGeolocator
-    {
-        Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false);
-    }
 }
 
 namespace Plugin.Geolocator
@@ -35,11 +29,11 @@ namespace Plugin.Geolocator
         /// </summary>
         public static Position DevicePosition { get; set; } = new Position(0, 0);
 
-        public static IGeolocator Current { get; } = new ConfiguredGeolocator();
+        public static ConfiguredGeolocator Current { get; } = new ConfiguredGeolocator();
 
-        private class ConfiguredGeolocator : IGeolocator
+        public class ConfiguredGeolocator
         {
-            public Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false)
+            public Task<Position> GetPositionAsync(TimeSpan timeout)
             {
                 return Task.FromResult(new Position(DevicePosition.Latitude, DevicePosition.Longitude));
             }

@@ -11,12 +11,11 @@ namespace Plugin.Settings.Abstractions
 {
     public interface ISettings
     {
-        string GetValueOrDefault(string key, string defaultValue, string fileName = null);
-        bool GetValueOrDefault(string key, bool defaultValue, string fileName = null);
-        bool AddOrUpdateValue(string key, string value, string fileName = null);
-        bool AddOrUpdateValue(string key, bool value, string fileName = null);
-        void Remove(string key, string fileName = null);
-        void Clear(string fileName = null);
+        string GetValueOrDefault(string key, string defaultValue);
+        bool GetValueOrDefault(string key, bool defaultValue);
+        bool AddOrUpdateValue(string key, string value);
+        bool AddOrUpdateValue(string key, bool value);
+        void Remove(string key);
     }
 }
 
@@ -53,7 +52,7 @@ namespace Plugin.Settings
                 File.WriteAllLines(FilePath, values.Select(x => x.Key + "=" + Uri.EscapeDataString(x.Value)));
             }
 
-            public string GetValueOrDefault(string key, string defaultValue, string fileName = null)
+            public string GetValueOrDefault(string key, string defaultValue)
             {
                 lock (_lock)
                 {
@@ -61,13 +60,13 @@ namespace Plugin.Settings
                 }
             }
 
-            public bool GetValueOrDefault(string key, bool defaultValue, string fileName = null)
+            public bool GetValueOrDefault(string key, bool defaultValue)
             {
-                var value = GetValueOrDefault(key, null, fileName);
+                var value = GetValueOrDefault(key, null);
                 return value == null ? defaultValue : bool.Parse(value);
             }
 
-            public bool AddOrUpdateValue(string key, string value, string fileName = null)
+            public bool AddOrUpdateValue(string key, string value)
             {
                 lock (_lock)
                 {
@@ -85,22 +84,14 @@ namespace Plugin.Settings
                 }
             }
 
-            public bool AddOrUpdateValue(string key, bool value, string fileName = null)
+            public bool AddOrUpdateValue(string key, bool value)
             {
-                return AddOrUpdateValue(key, value.ToString(), fileName);
+                return AddOrUpdateValue(key, value.ToString());
             }
 
-            public void Remove(string key, string fileName = null)
+            public void Remove(string key)
             {
-                AddOrUpdateValue(key, (string)null, fileName);
-            }
-
-            public void Clear(string fileName = null)
-            {
-                lock (_lock)
-                {
-                    Save(new Dictionary<string, string>());
-                }
+                AddOrUpdateValue(key, (string)null);
             }
         }
     }

@@ -24,7 +24,7 @@ string Money(decimal value) => value.ToString("0.00", inv);
 decimal Dec(string text) => decimal.TryParse(text, NumberStyles.Number, inv, out var d) ? d : 0;
 static Exception Fail(int status, string message) => new ServiceError(status, message);
 Member Member(string key) => db.Find(key) ?? throw Fail(404, $"Customer '{key}' does not exist.");
-bool Same(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
+bool Same(string a, string b) => string.Equals((a ?? "").Trim(), (b ?? "").Trim(), StringComparison.OrdinalIgnoreCase);
 string NewPassword() => new string(Enumerable.Range(0, 10).Select(_ => "ABCDEFGHJKMNPQRSTUVWXYZabcdefghjkmnpqrstuvwxyz23456789"[Random.Shared.Next(54)]).ToArray());
 void Mail(string to, string text) => Console.WriteLine($"    [e-mail to {to}] {text}");
 DateTime FiscalYearStart() => new(DateTime.Today.Month >= 7 ? DateTime.Today.Year : DateTime.Today.Year - 1, 7, 1);
@@ -52,18 +52,9 @@ var functions = new Dictionary<string, Func<CodeUnitRequest, string>>(StringComp
     },
     ["Disconnection"] = r => { Member(r.pCustomerNo).DeviceID = null; return "true"; },
     ["CheckConnexion"] = r => (db.Find(r.pCustomerNo) is { } m && m.Password == r.pPassword) ? "true" : "false",
-    ["ResetPassword"] = r =>
-    {
-        var m = db.Find(r.pEmail) ?? throw Fail(404, $"No account for '{r.pEmail}'.");
-        m.Password = NewPassword();
-        Mail(m.Email, $"Your password was reset. New password: {m.Password}");
-        return "true";
-    },
     ["RetrievePassword"] = r =>
     {
         var m = db.Find(r.pEmail) ?? throw Fail(404, $"No account for '{r.pEmail}'.");
-        if (string.IsNullOrWhiteSpace(m.Question1) || string.IsNullOrWhiteSpace(m.Question2) || string.IsNullOrWhiteSpace(m.Question3))
-            throw Fail(400, "No security answers are on file for this account; use the password reset.");
         if (!Same(m.Question1, r.pQuestion1) || !Same(m.Question2, r.pQuestion2) || !Same(m.Question3, r.pQuestion3))
             throw Fail(400, "The answers to the security questions do not match.");
         m.Password = NewPassword();
