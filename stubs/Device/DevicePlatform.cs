@@ -56,9 +56,10 @@ namespace ObroTra.StandIn
 
         /// <summary>
         /// Runs queued work until nothing was posted, no HTTP request is under way and busy()
-        /// is false for the quiet period, or the timeout passes. False on timeout.
+        /// is false for the quiet period, or the timeout passes; after each item, afterEach (what
+        /// the screen does with the pages the work changed). False on timeout.
         /// </summary>
-        public bool PumpUntilIdle(Func<bool> busy, TimeSpan quiet, TimeSpan timeout)
+        public bool PumpUntilIdle(Func<bool> busy, TimeSpan quiet, TimeSpan timeout, Action afterEach)
         {
             var clock = Stopwatch.StartNew();
             var quietSince = clock.Elapsed;
@@ -67,6 +68,7 @@ namespace ObroTra.StandIn
                 if (_queue.TryTake(out var work, 20))
                 {
                     Run(work.Callback, work.State);
+                    afterEach();
                     quietSince = clock.Elapsed;
                 }
                 else if (HttpWatch.InFlight > 0 || busy())

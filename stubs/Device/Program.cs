@@ -63,9 +63,6 @@ namespace ObroTra.StandIn
             try
             {
                 app = new App();
-                // As the phone's platform does when it shows a new main page.
-                app.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) app.MainPage?.SendDisappearing(); };
-                app.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) app.MainPage?.SendAppearing(); };
                 app.SendStart();
             }
             catch (Exception e)

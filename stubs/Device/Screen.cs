@@ -21,6 +21,7 @@ namespace ObroTra.StandIn
 
         private readonly Application _app;
         private readonly UiLoop _ui;
+        private List<Page> _attached = new List<Page>();
 
         public Screen(Application app, UiLoop ui)
         {
@@ -33,7 +34,8 @@ namespace ObroTra.StandIn
         /// </summary>
         public void Show()
         {
-            if (!_ui.PumpUntilIdle(IsBusy, Quiet, Timeout))
+            Attach();
+            if (!_ui.PumpUntilIdle(IsBusy, Quiet, Timeout, Attach))
             {
                 Console.WriteLine("TIMEOUT still busy after " + Timeout.TotalSeconds + " s");
             }
@@ -167,6 +169,29 @@ namespace ObroTra.StandIn
                 return;
             }
             command.Execute(parameter);
+        }
+
+        /// <summary>
+        /// As the platform's renderers do: the pages on the phone's screen (the main page, a flyout
+        /// page's menu and detail, a navigation page's current page) appear when they come and
+        /// disappear when they go.
+        /// </summary>
+        private void Attach()
+        {
+            var attached = new List<Page>();
+            for (var page = _app.MainPage; page != null; page = (page as NavigationPage)?.CurrentPage ?? (page as FlyoutPage)?.Detail)
+            {
+                attached.Add(page);
+                if (page is FlyoutPage flyout && flyout.Flyout != null)
+                {
+                    attached.Add(flyout.Flyout);
+                }
+            }
+            var gone = _attached.Except(attached).ToList();
+            var came = attached.Except(_attached).ToList();
+            _attached = attached;
+            gone.ForEach(x => x.SendDisappearing());
+            came.ForEach(x => x.SendAppearing());
         }
 
         private bool IsBusy()

@@ -188,7 +188,7 @@ namespace ObroTra.Tests
     {
         public static IEnumerable<string> Pages(string output)
         {
-            return output.Split('\n').Select(x => x.TrimEnd('\r')).Where(x => x.StartsWith("PAGE "));
+            return Lines(output).Where(x => x.StartsWith("PAGE "));
         }
 
         public static string First(string output)
@@ -199,6 +199,57 @@ namespace ObroTra.Tests
         public static string Last(string output)
         {
             return Pages(output).LastOrDefault();
+        }
+
+        /// <summary>
+        /// The last value shown under this name ("  Name = value", also a row's or object's field).
+        /// </summary>
+        public static string Value(string output, string name)
+        {
+            return Lines(output).Select(x => x.Trim()).Where(x => x.StartsWith(name + " = ")).Select(x => x.Substring(name.Length + 3)).LastOrDefault();
+        }
+
+        public static IEnumerable<string> Alerts(string output)
+        {
+            return Lines(output).Where(x => x.StartsWith("ALERT "));
+        }
+
+        /// <summary>
+        /// What the device printed after the last input line that starts this way, up to the next
+        /// input line.
+        /// </summary>
+        public static string Step(string output, string input)
+        {
+            var at = output.LastIndexOf("> " + input);
+            var next = at < 0 ? -1 : output.IndexOf("\n> ", at + 2);
+            return at < 0 ? "" : next < 0 ? output.Substring(at) : output.Substring(at, next - at);
+        }
+
+        private static IEnumerable<string> Lines(string output)
+        {
+            return output.Split('\n').Select(x => x.TrimEnd('\r'));
+        }
+    }
+
+    public static class Input
+    {
+        public static string[] SignIn(string email, string password, bool remember = false)
+        {
+            var lines = new List<string> { "set UserName " + email, "set Password " + password };
+            if (remember)
+            {
+                lines.Add("tap SetRememberMeCommand");
+            }
+            lines.Add("tap SignInCommand");
+            return lines.ToArray();
+        }
+
+        /// <summary>
+        /// Signs in, then the lines.
+        /// </summary>
+        public static string[] As(string email, string password, params string[] then)
+        {
+            return SignIn(email, password).Concat(then).ToArray();
         }
     }
 }

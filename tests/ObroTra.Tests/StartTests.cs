@@ -33,7 +33,7 @@ namespace ObroTra.Tests
         public void RememberedMemberStartsOnMainScreen()
         {
             var phone = _server.NewDevice();
-            var signIn = _server.Run(phone, SignInRemembered("anna.ramdin@example.com", "Anna2026!"));
+            var signIn = _server.Run(phone, Input.SignIn("anna.ramdin@example.com", "Anna2026!", true));
             AssertPage(HomePage, Screens.Last(signIn), signIn);
 
             var restart = _server.Run(phone);
@@ -45,7 +45,7 @@ namespace ObroTra.Tests
         public void RememberedMemberWhoseCheckFailsStartsOnLoginPage()
         {
             var phone = _server.NewDevice();
-            var signIn = _server.Run(phone, SignInRemembered("kevin.appadoo@homestore.example", "Staff2026!"));
+            var signIn = _server.Run(phone, Input.SignIn("kevin.appadoo@homestore.example", "Staff2026!", true));
             AssertPage(HomePage, Screens.Last(signIn), signIn);
 
             // From another phone, the member gets a new password: the remembered one is refused.
@@ -62,17 +62,6 @@ namespace ObroTra.Tests
             var restart = _server.Run(phone);
 
             AssertPage(LoginPage, Screens.First(restart), restart);
-        }
-
-        private static string[] SignInRemembered(string email, string password)
-        {
-            return new[]
-            {
-                "set UserName " + email,
-                "set Password " + password,
-                "tap SetRememberMeCommand",
-                "tap SignInCommand"
-            };
         }
 
         private static void AssertPage(string expected, string actual, string output)
