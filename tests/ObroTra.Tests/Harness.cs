@@ -73,8 +73,16 @@ namespace ObroTra.Tests
         /// </summary>
         public string Run(string device, params string[] input)
         {
+            return RunAt(device, "-20.16,57.50", input);
+        }
+
+        /// <summary>
+        /// The same, with the phone's GPS at this position ("lat,lon").
+        /// </summary>
+        public string RunAt(string device, string position, params string[] input)
+        {
             var output = new StringBuilder();
-            using (var phone = Start(Program("stubs/Device", "Device.dll"), "--data", device, "--server", Url))
+            using (var phone = Start(Program("stubs/Device", "Device.dll"), "--data", device, "--server", Url, "--position", position))
             {
                 phone.OutputDataReceived += (s, e) => { lock (output) { output.AppendLine(e.Data); } };
                 phone.ErrorDataReceived += (s, e) => { };
@@ -206,7 +214,7 @@ namespace ObroTra.Tests
         /// </summary>
         public static string Value(string output, string name)
         {
-            return Lines(output).Select(x => x.Trim()).Where(x => x.StartsWith(name + " = ")).Select(x => x.Substring(name.Length + 3)).LastOrDefault();
+            return Lines(output).Select(x => x.TrimStart()).Where(x => x.StartsWith(name + " = ")).Select(x => x.Substring(name.Length + 3)).LastOrDefault();
         }
 
         public static IEnumerable<string> Alerts(string output)
@@ -215,14 +223,17 @@ namespace ObroTra.Tests
         }
 
         /// <summary>
-        /// What the device printed after the last input line that starts this way, up to the next
-        /// input line.
+        /// What the device printed after each input line that starts this way, up to the next
+        /// input line, in order.
         /// </summary>
+        public static string[] Steps(string output, string input)
+        {
+            return ("\n" + output).Split("\n> ").Where(x => x.StartsWith(input)).ToArray();
+        }
+
         public static string Step(string output, string input)
         {
-            var at = output.LastIndexOf("> " + input);
-            var next = at < 0 ? -1 : output.IndexOf("\n> ", at + 2);
-            return at < 0 ? "" : next < 0 ? output.Substring(at) : output.Substring(at, next - at);
+            return Steps(output, input).LastOrDefault() ?? "";
         }
 
         private static IEnumerable<string> Lines(string output)
