@@ -5,12 +5,14 @@ namespace ObroTra.Tests
 {
     /// <summary>
     /// The jobs that change a member's data: profile, partners, notifications, points transfer and
-    /// sponsorship. Each test signs up its own member or is the only one here to change anna.
+    /// sponsorship. Each test signs up its own member or is the only one here to change a seeded one.
     /// </summary>
     public class ProfileTests : IClassFixture<ServerFixture>
     {
         private const string Anna = "anna.ramdin@example.com";
         private const string AnnaPassword = "Anna2026!";
+        private const string Kevin = "kevin.appadoo@homestore.example";
+        private const string KevinPassword = "Staff2026!";
 
         private readonly ServerFixture _server;
 
@@ -71,12 +73,13 @@ namespace ObroTra.Tests
         [Fact]
         public void ReadNotificationLeavesTheListAndTheService()
         {
-            var read = _server.Run(_server.NewDevice(), Input.As(Anna, AnnaPassword, "menu", "tap ItemSelectedCommand #7", "tap ReadNotificationCommand #1"));
-            var later = _server.Run(_server.NewDevice(), Input.As(Anna, AnnaPassword, "menu", "tap ItemSelectedCommand #7"));
+            var read = _server.Run(_server.NewDevice(), Input.As(Kevin, KevinPassword, "menu", "tap ItemSelectedCommand #7", "tap ReadNotificationCommand #1"));
+            var later = _server.Run(_server.NewDevice(), Input.As(Kevin, KevinPassword, "menu", "tap ItemSelectedCommand #7"));
 
-            Assert.Contains("  Notifications: 2 rows", Screens.Step(read, "tap ReadNotificationCommand"));
-            Assert.Contains("  Notifications: 2 rows", later);
-            Assert.DoesNotContain("Happy birthday!", later);
+            Assert.Contains("#1 ID = N0007; Title = Staff brochure;", Screens.Step(read, "tap ItemSelectedCommand #7"));
+            Assert.Contains("  Notifications: 0 rows", Screens.Step(read, "tap ReadNotificationCommand"));
+            Assert.Equal("PAGE MainPage > NotificationPage (NotificationViewModel)", Screens.Last(later));
+            Assert.DoesNotContain("ID = N0007", later);
         }
 
         [Fact]
@@ -107,14 +110,16 @@ namespace ObroTra.Tests
         [Fact]
         public void SponsorshipSendsAnInvitationAndRefusesAnInvalidAddress()
         {
-            var output = _server.Run(_server.NewDevice(), Input.As(Anna, AnnaPassword, "menu", "tap ItemSelectedCommand #12",
+            // Bruno accepts the privacy notice first (his first sign-in).
+            var output = _server.Run(_server.NewDevice(), Input.As("bruno.lamarque@example.com", "Bruno2026!", "tap GoToProfileCommand",
+                "menu", "tap ItemSelectedCommand #12",
                 "set UserName not-an-address", "tap SendSponsorshipEmailCommand",
                 "set UserName new.friend@example.com", "tap SendSponsorshipEmailCommand"));
 
-            Assert.Equal("3", Screens.Value(Screens.Step(output, "tap ItemSelectedCommand #12"), "Remaining"));
+            Assert.Equal("5", Screens.Value(Screens.Step(output, "tap ItemSelectedCommand #12"), "Remaining"));
             Assert.Equal("True", Screens.Value(Screens.Steps(output, "tap SendSponsorshipEmailCommand")[0], "IsValid"));
             Assert.Equal(new[] { "ALERT Success: The invitation has been sent." }, Screens.Alerts(output));
-            Assert.Equal("2", Screens.Value(output, "Remaining"));
+            Assert.Equal("4", Screens.Value(output, "Remaining"));
             Assert.Contains("[e-mail to new.friend@example.com]", _server.ServerLog);
         }
     }

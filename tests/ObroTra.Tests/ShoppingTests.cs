@@ -80,11 +80,11 @@ namespace ObroTra.Tests
         public void CartChangesLinesAndChecksOutToAStore()
         {
             var phone = _server.NewDevice();
-            var edit = _server.Run(phone, Input.As(Email, Password,
+            var edit = _server.Run(phone, Input.As("kevin.appadoo@homestore.example", "Staff2026!",
                 "tap GoToScanCommand", "set Result 1002", "tap AddToCartCommand", "back", "set Result 3002", "tap AddToCartCommand",
                 "tap GoToCartCommand", "tap PlusQuantityCommand #2", "tap MinusQuantityCommand #1", "tap MinusQuantityCommand #2",
                 "tap DeleteLineCommand #1", "tap DeleteCartCommand"));
-            var order = _server.Run(phone, Input.As(Email, Password,
+            var order = _server.Run(phone, Input.As("kevin.appadoo@homestore.example", "Staff2026!",
                 "tap GoToScanCommand", "set Result 3002", "tap AddToCartCommand", "tap AddToCartCommand", "tap GoToCartCommand",
                 "tap CreateSalesOrderCommand", "set SelectedStore #2", "tap CreateSalesOrderCommand",
                 "menu", "tap ItemSelectedCommand #9", "tap ItemSelectedCommand #1"));
