@@ -117,6 +117,7 @@ namespace ObroTra.Tests
             Assert.Contains("  OfferedItems: 2 rows", output);
             Assert.Contains("#1 Key = OF-0001; ItemNo = 3002;", output);
             Assert.Contains("#2 Key = OF-0002; ItemNo = 2001;", output);
+            Assert.DoesNotContain("OF-0003", output);
         }
 
         [Fact]

@@ -32,14 +32,14 @@ namespace ObroTra.Tests
             var phone = _server.NewDevice();
             SignUp(phone, "Jade", "jade.profile@example.com");
             var edit = _server.Run(phone, Input.As("jade.profile@example.com", "Jade2026!", "menu", "tap ItemSelectedCommand #6",
-                "set NID", "tap SetTermsCommand", "tap UpdateProfileCommand",
+                "set NID", "tap SetTermsCommand", "tap UpdateProfileCommand", "set NID J01019000000001", "tap UpdateProfileCommand",
                 "set NID J0101900000000", "set Profile.Address 3 Royal Road", "set Profile.Phone 57111111", "set SelectedStore #3",
                 "set DOB 1991-02-03", "set PreferredLanguage #2", "tap UpdateProfileCommand",
                 "menu", "tap ItemSelectedCommand #26"));
             var again = _server.Run(phone, Input.As("jade.profile@example.com", "Jade2026!", "menu", "tap ItemSelectedCommand #6"));
 
-            Assert.Equal(new[] { "ALERT Error: Profile update", "ALERT Success: Profile update completed successfully." },
-                Screens.Alerts(edit).Take(2));
+            Assert.Equal(new[] { "ALERT Error: Profile update", "ALERT Error: Profile update", "ALERT Success: Profile update completed successfully." },
+                Screens.Alerts(edit).Take(3));
             Assert.Equal("PAGE LoginPage (LoginViewModel)", Screens.Last(edit));
             Assert.Equal("Mon profil", Screens.Value(Screens.Step(again, "menu"), "#6 Title").Split(';')[0]);
             Assert.Contains("    Address = 3 Royal Road", again);
@@ -47,6 +47,16 @@ namespace ObroTra.Tests
             Assert.Equal("GB", Screens.Value(again, "Shop"));
             Assert.Equal("1991-02-03", Screens.Value(again, "BirthDate"));
             Assert.Equal("fr-FR", Screens.Value(again, "PreferredLanguage"));
+        }
+
+        [Fact]
+        public void CompanyProfileNeedsAValidBrc()
+        {
+            var output = _server.Run(_server.NewDevice(), Input.As("purchasing@lagoon-hotel.example.com", "Lagoon2026!", "menu", "tap ItemSelectedCommand #6",
+                "tap SetTermsCommand", "set Profile.BRC 12345", "tap UpdateProfileCommand", "set Profile.BRC C07012345", "tap UpdateProfileCommand"));
+
+            Assert.Equal(new[] { "ALERT Error: Profile update", "ALERT Success: Profile update completed successfully." }, Screens.Alerts(output));
+            Assert.Equal(1, _server.ServerLog.Split('\n').Count(x => x.Contains("UpdateProfile C10001")));
         }
 
         [Fact]
