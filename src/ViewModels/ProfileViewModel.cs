@@ -955,7 +955,16 @@ namespace ObroTra.ViewModels
 
         bool ValidateEmail()
         {
-            if (string.IsNullOrEmpty(_user.Email))
+            return IsValidEmail(_user.Email);
+        }
+
+        /// <summary>
+        /// The e-mail rule; SignUpViewModel and SponsorshipViewModel check their addresses with it
+        /// too.
+        /// </summary>
+        internal static bool IsValidEmail(string email)
+        {
+            if (string.IsNullOrEmpty(email))
             {
                 return false;
             }
@@ -966,7 +975,7 @@ namespace ObroTra.ViewModels
                 // letter or digit. The domain is either a bracketed IPv4 literal or dotted labels
                 // ending in a 2-24 character label. A match that runs past 250 ms counts as
                 // invalid.
-                return Regex.IsMatch(_user.Email,
+                return Regex.IsMatch(email,
                     @"^(?(\"")(\"".+?(?<!\\)\""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))" +
                     @"(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-0-9a-z]*[0-9a-z]*\.)+[a-z0-9][\-a-z0-9]{0,22}[a-z0-9]))$", RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
             }

@@ -175,7 +175,7 @@ namespace ObroTra.ViewModels
         /// </summary>
         private string Validate(User user)
         {
-            if (!IsValidEmail(user.Email))
+            if (!ProfileViewModel.IsValidEmail(user.Email))
             {
                 return AppResources.ERR_SPONSORSHIP_EMAIL;
             }
@@ -198,29 +198,6 @@ namespace ObroTra.ViewModels
                 return AppResources.ERR_TERMS;
             }
             return null;
-        }
-
-        /// <summary>
-        /// The e-mail rule of ProfileViewModel; SponsorshipViewModel checks its address with it too.
-        /// A match that runs past 250 ms counts as invalid.
-        /// </summary>
-        internal static bool IsValidEmail(string email)
-        {
-            if (string.IsNullOrWhiteSpace(email))
-            {
-                return false;
-            }
-
-            try
-            {
-                return Regex.IsMatch(email.Trim(),
-                    @"^(?(\"")(\"".+?(?<!\\)\""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))" +
-                    @"(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-0-9a-z]*[0-9a-z]*\.)+[a-z0-9][\-a-z0-9]{0,22}[a-z0-9]))$", RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
-            }
-            catch (RegexMatchTimeoutException)
-            {
-                return false;
-            }
         }
     }
 }

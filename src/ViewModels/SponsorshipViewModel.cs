@@ -78,7 +78,7 @@ namespace ObroTra.ViewModels
         {
             if (IsBusy) return;
 
-            IsValid = !SignUpViewModel.IsValidEmail(_userName);
+            IsValid = !ProfileViewModel.IsValidEmail(_userName?.Trim());
             if (IsValid) return;
 
             IsBusy = true;
