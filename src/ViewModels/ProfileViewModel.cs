@@ -760,8 +760,8 @@ namespace ObroTra.ViewModels
                         // Settings are only updated after the service accepts the profile, so a
                         // failed save leaves the stored store, culture and country as they were.
                         Settings.Shop = Profile.Shop;
-                        Settings.CultureInfo = Profile.PreferredLanguage;
                         Language selectedLanguage = _languageList.Where(x => x.Code == Settings.CultureInfo).FirstOrDefault();
+                        Settings.CultureInfo = Profile.PreferredLanguage;
                         Settings.CountryCode = Profile.Country;
                         await DialogService.ShowAlertAsync(string.Format($"{AppResources.ERR_UPDATE_PROILE} {AppResources.PROFILE_UPDATED}"), AppResources.SUCCESS, AppResources.OK);
 

@@ -34,12 +34,13 @@ namespace ObroTra.Tests
             var edit = _server.Run(phone, Input.As("jade.profile@example.com", "Jade2026!", "menu", "tap ItemSelectedCommand #6",
                 "set NID", "tap SetTermsCommand", "tap UpdateProfileCommand", "set NID J01019000000001", "tap UpdateProfileCommand",
                 "set NID J0101900000000", "set Profile.Address 3 Royal Road", "set Profile.Phone 57111111", "set SelectedStore #3",
-                "set DOB 1991-02-03", "set PreferredLanguage #2", "tap UpdateProfileCommand",
+                "set DOB 1991-02-03", "set PreferredLanguage #2", "tap UpdateProfileCommand", "tap UpdateProfileCommand",
                 "menu", "tap ItemSelectedCommand #26"));
             var again = _server.Run(phone, Input.As("jade.profile@example.com", "Jade2026!", "menu", "tap ItemSelectedCommand #6"));
 
-            Assert.Equal(new[] { "ALERT Error: Profile update", "ALERT Error: Profile update", "ALERT Success: Profile update completed successfully." },
-                Screens.Alerts(edit).Take(3));
+            Assert.Equal(new[] { "ALERT Error: Profile update", "ALERT Error: Profile update", "ALERT Success: Profile update completed successfully.",
+                "ALERT Redémarrage nécessaire: Veuillez redémarrer l'application pour appliquer la nouvelle langue.",
+                "ALERT Succès: Mise à jour du profil effectuée avec succès." }, Screens.Alerts(edit));
             Assert.Equal("PAGE LoginPage (LoginViewModel)", Screens.Last(edit));
             Assert.Equal("Mon profil", Screens.Value(Screens.Step(again, "menu"), "#6 Title").Split(';')[0]);
             Assert.Contains("    Address = 3 Royal Road", again);
