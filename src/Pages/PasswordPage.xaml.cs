@@ -195,7 +195,7 @@ namespace ObroTra.Pages
 
       var errorStack = new StackLayout { HeightRequest = 40 };
       var errorLabel = new Label { Text = Translate("ERR_PASSWORD_EMPTY") };
-      errorLabel.SetBinding(VisualElement.IsVisibleProperty, "IsValid", BindingMode.OneWayToSource);
+      errorLabel.SetBinding(VisualElement.IsVisibleProperty, "IsValid", BindingMode.TwoWay);
       errorLabel.Style = (Style)FindStaticResource("ErrorLabelStyle");
       errorStack.Children.Add(errorLabel);
       formStack.Children.Add(errorStack);

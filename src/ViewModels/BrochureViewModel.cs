@@ -26,7 +26,7 @@ namespace ObroTra.ViewModels
         public override Task InitializeAsync(object navigationData)
         {
             var url = string.IsNullOrWhiteSpace(Settings.Brochure) ? Settings.DefaultPicture : Settings.Brochure;
-            var extension = System.IO.Path.GetExtension(url);
+            var extension = System.IO.Path.GetExtension(url).ToLowerInvariant();
 
             BrochureItem = new CarouselItem
             {

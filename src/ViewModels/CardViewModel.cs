@@ -196,10 +196,10 @@ namespace ObroTra.ViewModels
             // Only members of the VIC club get discount, credit and specific discount data.
             if (Profile != null && Profile.ClubCode == "VIC")
             {
-                // These three calls are not awaited. InitializeAsync returns before they finish,
-                // and each handles its own errors.
-                GetDiscountInformation();
-                GetCreditInformation();
+                // Discount and credit share IsBusy, so one finishes before the other starts; the
+                // specific discounts are not awaited. Each handles its own errors.
+                await GetDiscountInformation();
+                await GetCreditInformation();
                 GetSpecificDiscount();
             }
         }
@@ -316,10 +316,11 @@ namespace ObroTra.ViewModels
 
                 // Credit is hidden when there is no result, when limit and due are both zero, when
                 // terms, limit and due are all blank, or for CASH terms with "0" limit and "0"
-                // due. The numeric test runs first. Convert.ToDecimal turns a null string into 0.
-                if (getCreditLimit == null || ((Convert.ToDecimal(getCreditLimit.Limit, System.Globalization.CultureInfo.InvariantCulture) == 0 &&
-                    Convert.ToDecimal(getCreditLimit.DueAmount, System.Globalization.CultureInfo.InvariantCulture) == 0) || (string.IsNullOrWhiteSpace(getCreditLimit.PaymentTerms) &&
-                    string.IsNullOrWhiteSpace(getCreditLimit.Limit) && string.IsNullOrWhiteSpace(getCreditLimit.DueAmount)) ||
+                // due. The blank test runs first, so three blank values are not converted. Convert.ToDecimal
+                // turns a null string into 0.
+                if (getCreditLimit == null || ((string.IsNullOrWhiteSpace(getCreditLimit.PaymentTerms) &&
+                    string.IsNullOrWhiteSpace(getCreditLimit.Limit) && string.IsNullOrWhiteSpace(getCreditLimit.DueAmount)) || (Convert.ToDecimal(getCreditLimit.Limit, System.Globalization.CultureInfo.InvariantCulture) == 0 &&
+                    Convert.ToDecimal(getCreditLimit.DueAmount, System.Globalization.CultureInfo.InvariantCulture) == 0) ||
                     (getCreditLimit.PaymentTerms == "CASH" && getCreditLimit.Limit == "0" && getCreditLimit.DueAmount == "0")))
                 {
                     ShowCreditsInformation = false;

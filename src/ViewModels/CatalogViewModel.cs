@@ -224,9 +224,9 @@ namespace ObroTra.ViewModels
 
             try
             {
-                // Next page of 25 starts at the current count plus one; with 25 items loaded the
-                // offset passed is 26.
-                foreach (var x in await _cartService.GetCurrentItemsAsync(_category.ID, string.IsNullOrWhiteSpace(_category.ID) ? _category.Description : "", 25, _items.Count() + 1))
+                // Next page of 25 starts at the current count; with 25 items loaded the offset
+                // passed is 25.
+                foreach (var x in await _cartService.GetCurrentItemsAsync(_category.ID, string.IsNullOrWhiteSpace(_category.ID) ? _category.Description : "", 25, _items.Count()))
                 {
                     if (x.URL.Count > 0)
                         x.Icon = x.URL[0];

@@ -85,35 +85,43 @@ namespace ObroTra.ViewModels
 
             IsBusy = true;
 
-            // The badge image depends on the total quantity across cart lines: 3 gives
-            // "CART3.png", and anything above 9 gives "CART99.png".
-            Icon = Database.GetItems<SalesLineEntity>().Sum(x => x.quantity) > 9 ? "CART99.png" : "CART" + Database.GetItems<SalesLineEntity>().Sum(x => x.quantity).ToString() + ".png";
-
-            _item = navigationData as Item;
-
-            _item.Carousel = new List<CarouselItem>();
-
-            string icon = string.Empty;
-            // Only index 0 is added, so the carousel holds at most the first picture. With no URLs
-            // the icon stays empty.
-            for (int i = 0; i < _item.URL.Count; ++i)
+            try
             {
-                if (i == 0 && _item.URL.Count > 0)
+                // The badge image depends on the total quantity across cart lines: 3 gives
+                // "CART3.png", and anything above 9 gives "CART99.png".
+                Icon = Database.GetItems<SalesLineEntity>().Sum(x => x.quantity) > 9 ? "CART99.png" : "CART" + Database.GetItems<SalesLineEntity>().Sum(x => x.quantity).ToString() + ".png";
+
+                _item = navigationData as Item;
+
+                _item.Carousel = new List<CarouselItem>();
+
+                string icon = string.Empty;
+                // Only index 0 is added, so the carousel holds at most the first picture. With no URLs
+                // the icon stays empty.
+                for (int i = 0; i < _item.URL.Count; ++i)
                 {
-                    icon = _item.URL[i];
-                    _item.Carousel.Add(new CarouselItem { URL = _item.URL[i] });
+                    if (i == 0 && _item.URL.Count > 0)
+                    {
+                        icon = _item.URL[i];
+                        _item.Carousel.Add(new CarouselItem { URL = _item.URL[i] });
+                    }
                 }
+
+                _item.Icon = icon;
+                // Display formatting, e.g. "12.5" becomes "12.50" and "1500" becomes "1,500.00".
+                _item.Price = (Convert.ToDecimal(_item.Price, CultureInfo.InvariantCulture)).ToString("N", new CultureInfo("en-US"));
+                // Ordering on the boolean puts stock entries for the member's shop (Settings.Shop)
+                // first. The rest keep their relative order because the sort is stable.
+                _item.Inventory = new ObservableCollection<Inventory>(_item.Inventory.OrderByDescending(x => x.Code == Settings.Shop));
+
+                Item = _item;
+                _cartService.AddToRecentlyViewedItems(new ItemEntity { itemNo = _item.ItemNo, description = _item.Description, icon = icon });
             }
-
-            _item.Icon = icon;
-            // Display formatting, e.g. "12.5" becomes "12.50" and "1500" becomes "1,500.00".
-            _item.Price = (Convert.ToDecimal(_item.Price, CultureInfo.InvariantCulture)).ToString("N", new CultureInfo("en-US"));
-            // Ordering on the boolean puts stock entries for the member's shop (Settings.Shop)
-            // first. The rest keep their relative order because the sort is stable.
-            _item.Inventory = new ObservableCollection<Inventory>(_item.Inventory.OrderByDescending(x => x.Code == Settings.Shop));
-
-            Item = _item;
-            _cartService.AddToRecentlyViewedItems(new ItemEntity { itemNo = _item.ItemNo, description = _item.Description, icon = icon });
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+                await DialogService.ShowAlertAsync(AppResources.ERR_UNDEFINED, AppResources.ERR, AppResources.OK);
+            }
 
             IsBusy = false;
         }

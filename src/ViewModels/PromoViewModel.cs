@@ -40,9 +40,8 @@ namespace ObroTra.ViewModels
         /// </summary>
         public override async Task InitializeAsync(object navigationData)
         {
-            var extension = System.IO.Path.GetExtension(string.IsNullOrWhiteSpace(Settings.Promo) ? Settings.DefaultPicture : Settings.Promo);
+            var extension = System.IO.Path.GetExtension(string.IsNullOrWhiteSpace(Settings.Promo) ? Settings.DefaultPicture : Settings.Promo).ToLowerInvariant();
 
-            // The comparison is case-sensitive, so ".JPG" or ".PNG" is treated as a URL.
             if (extension == ".jpg" || extension == ".jpeg" || extension == ".png")
             {
                 _type = HomeItemType.Image;

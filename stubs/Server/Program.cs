@@ -83,10 +83,10 @@ var functions = new Dictionary<string, Func<CodeUnitRequest, string>>(StringComp
             var words = (r.pDescription ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
             found = db.Items.Where(i => words.All(w => i.Description.Contains(w, StringComparison.OrdinalIgnoreCase) || Same(i.ItemNo, w) || Same(i.EAN, w)));
         }
-        // pKey: 0 for the first page, else the 1-based number of the first item wanted.
+        // pKey: the 0-based offset of the first item wanted.
         var key = int.TryParse(r.pKey, out var k) ? k : 0;
         var size = int.TryParse(r.pSize, out var s) && s > 0 ? s : 25;
-        return Text(found.Skip(Math.Max(0, key - 1)).Take(size).Select(i => i.ToItem()));
+        return Text(found.Skip(key).Take(size).Select(i => i.ToItem()));
     },
     ["CreateSalesOrder"] = r =>
     {

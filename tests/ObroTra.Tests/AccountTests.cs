@@ -57,6 +57,7 @@ namespace ObroTra.Tests
 
             Assert.Contains(ServiceError, Screens.Alerts(wrong));
             Assert.Equal("PAGE PasswordPage (PasswordViewModel)", Screens.Last(wrong));
+            Assert.Equal("False", Screens.Value(wrong, "IsValid"));
             Assert.Contains("ALERT Information: Your new password has been sent to your email address.", Screens.Alerts(right));
             Assert.Equal(LoginPage, Screens.Last(right));
             Assert.Contains(ServiceError, Screens.Alerts(old));

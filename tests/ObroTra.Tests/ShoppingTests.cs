@@ -66,9 +66,10 @@ namespace ObroTra.Tests
         public void ItemDetailAddsItemsAndQuantitiesToTheCart()
         {
             var output = _server.Run(_server.NewDevice(), Input.As(Email, Password,
-                "tap GoToScanCommand", "set Result 1002", "tap AddToCartCommand", "back",
+                "tap GoToScanCommand", "set Result 2004", "back", "set Result 1002", "tap AddToCartCommand", "back",
                 "set Result 2001", "tap AddToCartCommand", "tap AddToCartCommand", "tap GoToCartCommand"));
 
+            Assert.Equal("False", Screens.Value(Screens.Step(output, "set Result 2004"), "IsBusy"));
             Assert.Equal(3, Screens.Alerts(output).Count(x => x == "ALERT Success: The item has been added to your cart."));
             var cart = Screens.Step(output, "tap GoToCartCommand");
             Assert.Contains("#1 LineNo = 1; ItemNo = 1002; Description = Oak coffee table; Quantity = 1; Amount = 6,490.00;", cart);
