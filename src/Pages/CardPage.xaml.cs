@@ -15,7 +15,7 @@ namespace ObroTra.Pages
             // Builds the compiled XAML layout; named elements stay null until this runs.
             InitializeComponent();
 
-            // The row of SpecificDiscounts is built in code (CardPage.2.xaml.cs).
+            // The row of SpecificDiscounts is built in code (CardPage.TransactionTemplate.cs).
             SpecificDiscountsList.ItemTemplate = new DataTemplate(() => new ViewCell { View = LoadTransactionTemplate() });
         }
 
