@@ -1,13 +1,15 @@
-namespace ObroTra.Pages {
-    using global::Xamarin.Forms;
-    using global::Xamarin.Forms.Xaml;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class BrochurePage : global::Xamarin.Forms.ContentPage {
-
-        public BrochurePage() {
+namespace ObroTra.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class BrochurePage : ContentPage
+    {
+        public BrochurePage()
+        {
             // Builds the XAML tree; its bindings expect a BindingContext exposing BrochureItem.
-            this.InitializeComponent();
+            InitializeComponent();
         }
     }
 }

@@ -185,10 +185,10 @@ namespace ObroTra.Pages
                 Source = PlatformImage(file)
             };
             var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-            // The command path is resolved against Cart, not against the cell's own item, so the
-            // commands come from Cart's BindingContext. The "." parameter then passes the cell's
+            // The command path is resolved against the page, not against the cell's own item, so the
+            // commands come from the page's BindingContext. The "." parameter then passes the cell's
             // line item, which tells the command which line to change.
-            tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(commandPath, source: Cart));
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(commandPath, source: this));
             tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
             image.GestureRecognizers.Add(tap);
             return image;

@@ -5,7 +5,6 @@ namespace ObroTra.Pages
 {
     public partial class CartPage : ContentPage
     {
-        private CartPage Cart;
         private Picker PickerShop;
         private Button SalesOrderButton;
 
@@ -59,7 +58,6 @@ namespace ObroTra.Pages
                 { "SalesOrderButtonStyle", salesOrderButtonStyle }
             };
 
-            Cart = this;
 
             var deleteItem = new ToolbarItem
             {

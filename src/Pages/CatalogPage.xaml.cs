@@ -31,7 +31,7 @@ namespace ObroTra.Pages
 
 			// Totals above 9 show CART99.png; 0 to 9 need images CART0.png to CART9.png, and an
 			// order with no lines sums to 0, giving CART0.png.
-			MenuItem1.Icon = CartQuantity > 9 ? "CART99.png" : "CART" + CartQuantity.ToString() + ".png";
+			CartToolbarItem.Icon = CartQuantity > 9 ? "CART99.png" : "CART" + CartQuantity.ToString() + ".png";
 
 			base.OnAppearing();
 		}

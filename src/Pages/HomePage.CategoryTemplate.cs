@@ -27,7 +27,7 @@ namespace ObroTra.Pages
                 TapGestureRecognizer tapGesture = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
                 // The item's own BindingContext is the catalogue entry, so the command is read
                 // from the page content's context while the tapped entry goes in as the parameter.
-                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.GoToCatalogCommand", source: Home));
+                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.GoToCatalogCommand", source: this));
                 tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
                 grid.GestureRecognizers.Add(tapGesture);
 

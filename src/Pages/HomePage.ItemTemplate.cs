@@ -20,12 +20,12 @@ namespace ObroTra.Pages
 					MinimumWidthRequest = 100,
 					RowDefinitions =
 					{
-						new RowDefinition{ Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") },
-						new RowDefinition{ Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") }
+						new RowDefinition{ Height = GridLength.Star },
+						new RowDefinition{ Height = GridLength.Auto }
 					},
 					ColumnDefinitions =
 					{
-						new ColumnDefinition{ Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("100") }
+						new ColumnDefinition{ Width = new GridLength(100) }
 					}
 				};
 

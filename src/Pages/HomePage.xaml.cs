@@ -10,8 +10,7 @@ namespace ObroTra.Pages
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomePage : ContentPage
 	{
-		private HomePage Home;
-		private Entry EntryPassword;
+		private Entry EntryItem;
 
 		public HomePage()
 		{
@@ -98,7 +97,6 @@ namespace ObroTra.Pages
 				{ "StoreLabelStyle", storeLabelStyle }
 			};
 
-			Home = this;
 			Title = "";
 			Icon = "Icon-Small.png";
 
@@ -121,10 +119,10 @@ namespace ObroTra.Pages
 			categories.SetValue(Repeater.ItemDataTemplateProperty, LoadCategoryTemplate());
 			var categoriesScroll = new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = categories };
 
-			EntryPassword = new Entry();
-			EntryPassword.SetBinding(Entry.TextProperty, "Item", BindingMode.TwoWay);
-			EntryPassword.Placeholder = Translate("SEARCH");
-			EntryPassword.Style = (Style)new OnPlatform<Style>
+			EntryItem = new Entry();
+			EntryItem.SetBinding(Entry.TextProperty, "Item", BindingMode.TwoWay);
+			EntryItem.Placeholder = Translate("SEARCH");
+			EntryItem.Style = new OnPlatform<Style>
 			{
 				iOS = (Style)GetResource("EntryStyle"),
 				Android = (Style)GetResource("EntryStyle"),
@@ -136,7 +134,7 @@ namespace ObroTra.Pages
 				Spacing = 0,
 				Orientation = StackOrientation.Horizontal,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
-				Children = { EntryPassword }
+				Children = { EntryItem }
 			};
 
 			var searchLayout = new StackLayout
@@ -198,7 +196,7 @@ namespace ObroTra.Pages
 				VerticalOptions = LayoutOptions.Center,
 				HorizontalOptions = LayoutOptions.Center,
 				Margin = new Thickness(0, 150, 0, 0),
-				WidthRequest = (double)new OnPlatform<double> { iOS = 100, Android = 100, WinPhone = 400 }
+				WidthRequest = new OnPlatform<double> { iOS = 100, Android = 100, WinPhone = 400 }
 			};
 			busyIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "IsBusy");
 			busyIndicator.SetBinding(IsVisibleProperty, "IsBusy");
@@ -224,7 +222,7 @@ namespace ObroTra.Pages
 		{
 			// Calls the extension directly with a null service provider, so it must not rely on
 			// one.
-			return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+			return (string)new TranslateExtension { Text = key }.ProvideValue(null);
 		}
 
 		private static TapGestureRecognizer CreateTap(string commandPath)

@@ -332,7 +332,7 @@ namespace ObroTra.Pages
         {
             // TranslateExtension is called directly, so a null service provider is passed; the
             // cast assumes a string result.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private Style EntryStyleForPlatform()

@@ -9,7 +9,7 @@ namespace ObroTra.Pages
     {
         public ScanPage()
         {
-            // Builds the XAML tree; _scanView and EntryPassword stay null until this runs.
+            // Builds the XAML tree; _scanView and EntryItem stay null until this runs.
             InitializeComponent();
         }
     }
