@@ -27,7 +27,7 @@ namespace ObroTra.ViewModels
         public AboutViewModel()
         {
             // Set through the field, so no change notification is raised during construction.
-            _version = "2.5.0";
+            _version = Keys.Version;
         }
 
         /// <summary>

@@ -281,21 +281,21 @@ namespace ObroTra.ViewModels
                 // Dates use day, full month name and year in the current culture.
                 FiscalDateString = "Period " + FiscalDate.ToString("dd MMMM yyyy") + " to " + DateTime.Today.ToString("dd MMMM yyyy");
                 DiscountValue = await _purchaseService.GetDiscountValue();
-                var getCurrentDiscount = await _purchaseService.GetCurrentDiscountsAsync();
+                var discount = await _purchaseService.GetCurrentDiscountsAsync();
                 // The server sends invariant-culture decimal text, which is redisplayed in en-US
                 // "N" format, e.g. "12345.5" becomes "12,345.50". Empty values are left as they
                 // are. Text that cannot be parsed throws and is handled below.
-                if(!string.IsNullOrEmpty(getCurrentDiscount.Objective))
-                    getCurrentDiscount.Objective = Convert.ToDecimal(getCurrentDiscount.Objective, System.Globalization.CultureInfo.InvariantCulture).ToString("N", new System.Globalization.CultureInfo("en-US"));
-                if (!string.IsNullOrEmpty(getCurrentDiscount.Sales))
-                    getCurrentDiscount.Sales = Convert.ToDecimal(getCurrentDiscount.Sales, System.Globalization.CultureInfo.InvariantCulture).ToString("N", new System.Globalization.CultureInfo("en-US"));
-                if (!string.IsNullOrEmpty(getCurrentDiscount.Discount_Pct))
-                    getCurrentDiscount.Discount_Pct = Convert.ToDecimal(getCurrentDiscount.Discount_Pct, System.Globalization.CultureInfo.InvariantCulture).ToString("N", new System.Globalization.CultureInfo("en-US"));
+                if(!string.IsNullOrEmpty(discount.Objective))
+                    discount.Objective = Convert.ToDecimal(discount.Objective, System.Globalization.CultureInfo.InvariantCulture).ToString("N", new System.Globalization.CultureInfo("en-US"));
+                if (!string.IsNullOrEmpty(discount.Sales))
+                    discount.Sales = Convert.ToDecimal(discount.Sales, System.Globalization.CultureInfo.InvariantCulture).ToString("N", new System.Globalization.CultureInfo("en-US"));
+                if (!string.IsNullOrEmpty(discount.Discount_Pct))
+                    discount.Discount_Pct = Convert.ToDecimal(discount.Discount_Pct, System.Globalization.CultureInfo.InvariantCulture).ToString("N", new System.Globalization.CultureInfo("en-US"));
                 
                 
                 // Discount is assigned only after all three fields are reformatted, so bindings
                 // never see raw values.
-                Discount = getCurrentDiscount;
+                Discount = discount;
             }
             catch (Exception e)
             {
@@ -312,16 +312,16 @@ namespace ObroTra.ViewModels
             IsBusy = true;
             try
             {
-                var getCreditLimit = await _purchaseService.GetCurrentCreditUpdatedLimitAsync();
+                var credit = await _purchaseService.GetCurrentCreditUpdatedLimitAsync();
 
                 // Credit is hidden when there is no result, when limit and due are both zero, when
                 // terms, limit and due are all blank, or for CASH terms with "0" limit and "0"
                 // due. The blank test runs first, so three blank values are not converted. Convert.ToDecimal
                 // turns a null string into 0.
-                if (getCreditLimit == null || ((string.IsNullOrWhiteSpace(getCreditLimit.PaymentTerms) &&
-                    string.IsNullOrWhiteSpace(getCreditLimit.Limit) && string.IsNullOrWhiteSpace(getCreditLimit.DueAmount)) || (Convert.ToDecimal(getCreditLimit.Limit, System.Globalization.CultureInfo.InvariantCulture) == 0 &&
-                    Convert.ToDecimal(getCreditLimit.DueAmount, System.Globalization.CultureInfo.InvariantCulture) == 0) ||
-                    (getCreditLimit.PaymentTerms == "CASH" && getCreditLimit.Limit == "0" && getCreditLimit.DueAmount == "0")))
+                if (credit == null || ((string.IsNullOrWhiteSpace(credit.PaymentTerms) &&
+                    string.IsNullOrWhiteSpace(credit.Limit) && string.IsNullOrWhiteSpace(credit.DueAmount)) || (Convert.ToDecimal(credit.Limit, System.Globalization.CultureInfo.InvariantCulture) == 0 &&
+                    Convert.ToDecimal(credit.DueAmount, System.Globalization.CultureInfo.InvariantCulture) == 0) ||
+                    (credit.PaymentTerms == "CASH" && credit.Limit == "0" && credit.DueAmount == "0")))
                 {
                     ShowCreditsInformation = false;
                     // This early return skips the reset at the end, so IsBusy is cleared here.
@@ -331,9 +331,9 @@ namespace ObroTra.ViewModels
 
                 // Available credit is limit minus due, e.g. 5000 - 1200.5 gives "3,799.50".
                 // TotalSales and CreditLimit keep the server's raw text.
-                var availableCredit = (Convert.ToDecimal(getCreditLimit.Limit, System.Globalization.CultureInfo.InvariantCulture) - Convert.ToDecimal(getCreditLimit.DueAmount, System.Globalization.CultureInfo.InvariantCulture)).ToString("N", new System.Globalization.CultureInfo("en-US"));
-                TotalSales = getCreditLimit.DueAmount;
-                CreditLimit = getCreditLimit.Limit;
+                var availableCredit = (Convert.ToDecimal(credit.Limit, System.Globalization.CultureInfo.InvariantCulture) - Convert.ToDecimal(credit.DueAmount, System.Globalization.CultureInfo.InvariantCulture)).ToString("N", new System.Globalization.CultureInfo("en-US"));
+                TotalSales = credit.DueAmount;
+                CreditLimit = credit.Limit;
                 AvailableCredit = availableCredit;
             }
             catch (Exception e)

@@ -133,8 +133,8 @@ namespace ObroTra.ViewModels
             
             // Lines come from the SalesLineEntity table on the device. They are appended to the
             // existing collection.
-            var _lines = Helpers.Database.GetItems<SalesLineEntity>();
-            foreach (var line in _lines)
+            var lines = Helpers.Database.GetItems<SalesLineEntity>();
+            foreach (var line in lines)
             {
                 _salesLines.Add(line.ToSalesLine());
             }

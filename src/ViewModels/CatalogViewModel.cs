@@ -136,13 +136,9 @@ namespace ObroTra.ViewModels
 
                         Category = _category;
 
-                        ObservableCollection<Item> items;
-
                         // Description is the search key only when the ID is blank; otherwise an
                         // empty string is sent. Loads the first page: 25 items from offset 0.
-                        items = await _cartService.GetCurrentItemsAsync(cat.ID, string.IsNullOrWhiteSpace(cat.ID) ? cat.Description : "", 25, 0);
-
-                        _items = items;
+                        _items = await _cartService.GetCurrentItemsAsync(cat.ID, string.IsNullOrWhiteSpace(cat.ID) ? cat.Description : "", 25, 0);
                         foreach (var x in _items)
                         {
                             // The first picture URL becomes the list thumbnail; items without
@@ -197,16 +193,12 @@ namespace ObroTra.ViewModels
 
         private async void OnCategorySelected(Category item)
         {
-            object arg = item;
-
-            await NavigationService.NavigateToAsync(typeof(CatalogViewModel), arg);
+            await NavigationService.NavigateToAsync(typeof(CatalogViewModel), item);
         }
 
         private async void OnItemSelected(Item item)
         {
-            object arg = item;
-
-            await NavigationService.NavigateToAsync(typeof(ItemDetailViewModel), arg);
+            await NavigationService.NavigateToAsync(typeof(ItemDetailViewModel), item);
         }
 
         /// <summary>

@@ -200,9 +200,8 @@ namespace ObroTra.ViewModels
                     OpenUri(new Uri(item.Uri));
                     return;
                 }
-                object parameter = item.Parameter;
                 // Parameter is null for every page that does not set one, such as Home.
-                await NavigationService.NavigateToAsync(item.ViewModelType,parameter);
+                await NavigationService.NavigateToAsync(item.ViewModelType, item.Parameter);
             }
         }
     }

@@ -17,7 +17,7 @@ namespace ObroTra.ViewModels
     {
         #region Fields
         private readonly IAuthenticationService _authenticationService;
-        private readonly ISettingsService SettingsService;
+        private readonly ISettingsService _settingsService;
         string _userName;
         string _question1;
         string _question2;
@@ -63,7 +63,7 @@ namespace ObroTra.ViewModels
         public PasswordViewModel(IAuthenticationService authenticationService, ISettingsService settingsService)
         {
             _authenticationService = authenticationService;
-            SettingsService = settingsService;
+            _settingsService = settingsService;
         }
 
         public ICommand GoToLoginCommand { get { return new Command(GoToLogin); } }
@@ -88,7 +88,7 @@ namespace ObroTra.ViewModels
 
                     // This is called with true before the retrieval request. It runs even when
                     // that request then fails.
-                    await SettingsService.RemmenberMeAsync(true);
+                    await _settingsService.RemmenberMeAsync(true);
                     await _authenticationService.RetrievePwdAsync(UserName, Question1, Question2, Question3);
                     await DialogService.ShowAlertAsync(AppResources.RETRIEVE_PWD_SUCCESS_MESSAGE, AppResources.INFO, AppResources.OK_ACCEPT);
                     // The app navigates back to login only after a successful request and the

@@ -683,8 +683,7 @@ namespace ObroTra.ViewModels
 
                 // IsEditable becomes true only when the whole load, including the partner list,
                 // succeeds.
-                var partnerList = await _profileService.GetCurrentPartnerListAsync();
-                PartnerList = partnerList;
+                PartnerList = await _profileService.GetCurrentPartnerListAsync();
                 IsEditable = true;
             }
             catch (DynamicsNAVException)
@@ -718,7 +717,6 @@ namespace ObroTra.ViewModels
                     var result = await _profileService.ChangePwdAsync(_authenticationService.GetCurrentUser(), _newPassword);
                     if (result)
                     {
-                        Models.User profile = _authenticationService.GetCurrentUser();
                         await DialogService.ShowAlertAsync(AppResources.SUCCESS_PROFILE_PWD, AppResources.SUCCESS, AppResources.OK);
                     }
                     else
@@ -763,7 +761,7 @@ namespace ObroTra.ViewModels
                         Language selectedLanguage = _languageList.Where(x => x.Code == Settings.CultureInfo).FirstOrDefault();
                         Settings.CultureInfo = Profile.PreferredLanguage;
                         Settings.CountryCode = Profile.Country;
-                        await DialogService.ShowAlertAsync(string.Format($"{AppResources.ERR_UPDATE_PROILE} {AppResources.PROFILE_UPDATED}"), AppResources.SUCCESS, AppResources.OK);
+                        await DialogService.ShowAlertAsync($"{AppResources.ERR_UPDATE_PROILE} {AppResources.PROFILE_UPDATED}", AppResources.SUCCESS, AppResources.OK);
 
                         // Resource strings switch to the saved preferred language right after the
                         // success alert is shown.

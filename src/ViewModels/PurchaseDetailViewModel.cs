@@ -55,11 +55,6 @@ namespace ObroTra.ViewModels
                 // Sales lines are looked up by the header's document type and number.
                 foreach (var item in await _purchaseService.GetCurrentSalesLinesAsync(_salesHeader.DocumentType, _salesHeader.DocumentNo))
                 {
-                    if (!string.IsNullOrWhiteSpace(item.Icon))
-                    {
-                        item.Icon = item.Icon;
-                    }
-
                     _salesLines.Add(item);
                 }
                 // A header with no barcode leaves B64 unchanged.

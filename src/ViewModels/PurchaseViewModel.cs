@@ -64,8 +64,7 @@ namespace ObroTra.ViewModels
                         _salesHeaders = await _purchaseService.GetCurrentSalesHeaderAsync();
                         break;
                     case "Credit":
-                        Credit credit;
-                        credit = await _purchaseService.GetCurrentCreditLimitAsync();
+                        var credit = await _purchaseService.GetCurrentCreditLimitAsync();
                         _salesHeaders = credit.SalesHeaders;
 
                         // The sum of the Remaining values is subtracted from the limit, and a

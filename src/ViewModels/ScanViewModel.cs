@@ -41,7 +41,7 @@ namespace ObroTra.ViewModels
         public ICommand OnScanResultCommand { get { return new Command(OnScanResult); } }
 
         /// <summary>
-        /// Event raised when the product increase scan
+        /// Looks the scanned code up and opens its item detail.
         /// </summary>
         private async void OnScanResult()
         {
