@@ -11,7 +11,7 @@ namespace ObroTra.Models
         #region Fields
 
         private string _title;
-        private string _source;
+        private string _url;
         private HomeItemType _homeItemType;
 
         #endregion
@@ -29,15 +29,12 @@ namespace ObroTra.Models
             }
         }
 
-        /// <summary>
-        /// The backing field is _source, but the property is exposed as URL for binding.
-        /// </summary>
         public string URL
         {
-            get { return _source; }
+            get { return _url; }
             set
             {
-                _source = value;
+                _url = value;
                 RaisePropertyChanged(() => URL);
             }
         }

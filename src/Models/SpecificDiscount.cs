@@ -17,11 +17,11 @@ namespace ObroTra.Models
         {
             get {
 
-                decimal pointd = Convert.ToDecimal(Sales, CultureInfo.InvariantCulture);
-                decimal pointe = Convert.ToDecimal(Discount_Pct, CultureInfo.InvariantCulture);
+                decimal sales = Convert.ToDecimal(Sales, CultureInfo.InvariantCulture);
+                decimal discountPct = Convert.ToDecimal(Discount_Pct, CultureInfo.InvariantCulture);
 
                 // Example: Sales 200 and Discount_Pct 15 give 200 * 0.15 = 30, shown as 30.00.
-                decimal value = pointd * (pointe / 100);
+                decimal value = sales * (discountPct / 100);
 
                 return value.ToString("N", new System.Globalization.CultureInfo("en-US"));
             }

@@ -125,17 +125,17 @@ namespace ObroTra.Services
 
         public async Task<string> CreateSalesOrderAsync(string store)
         {
-            var salesOrders = Helpers.Database.GetItems<SalesLineEntity>();
+            var cartLines = Helpers.Database.GetItems<SalesLineEntity>();
             var settings = new JsonSerializerSettings();
             settings.Converters.Add(new FormatNumbersAsTextConverter());
-            var jsonSalesOrders = JsonConvert.SerializeObject(salesOrders, settings);
+            var cartJson = JsonConvert.SerializeObject(cartLines, settings);
 
             var codeUnitRequest = new CodeUnitRequest
             {
                 pLanguage = Helpers.Settings.CultureInfo,
                 pCustomerNo = Helpers.Settings.CustomerNo,
                 pFavoriteShop = store,
-                pCart = jsonSalesOrders
+                pCart = cartJson
             };
 
             var result = await _requestProvider.CodeUnitAsync("ws/v1/FidEML/CreateSalesOrder", codeUnitRequest);
